@@ -198,6 +198,24 @@ namespace CyteNix
 			}
 		}
 		
+		/// <summary>
+		/// The arrows and Return are dialog keys on the desktop; taking them as input keys lets them
+		/// reach On_KeyDown instead of moving the focus or pressing a button.
+		/// </summary>
+		protected override bool IsInputKey(Keys keyData)
+		{
+			switch(keyData)
+			{
+				case Keys.Up:
+				case Keys.Down:
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Return:
+					return true;
+			}
+			return base.IsInputKey(keyData);
+		}
+		
 		// Event handlers
 		public void On_KeyDown( Object sender, KeyEventArgs e)
 		{

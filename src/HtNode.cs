@@ -25,6 +25,10 @@ namespace CyteNix
 		protected int m_ExpandedImageIndex;
 		protected bool m_Expanded;
 		
+		public HtNode()
+		{
+			m_Nodes = new HtNodeCollection();
+		}
 	
 		/// <summary>
 		/// Use this for children so Parent is set; key navigation relies on Parent to find siblings
@@ -39,6 +43,39 @@ namespace CyteNix
 		public virtual void Enter(){}
 		public virtual void Click(Point pt){}
 		public virtual void UpdateText(bool bUpdateParent){}
+		
+		/// <summary>
+		/// Lays out the node's one line at the top of rect, the icon at the left and the text beside
+		/// it, and draws it unless bCalcOnly. Returns the line's height.
+		/// </summary>
+		public int Draw(PaintEventArgs pe, RectangleF rect, bool bSelected, ImageList il, bool bCalcOnly)
+		{
+			Graphics g = pe.Graphics;
+			Size bmpSize = il.ImageSize;
+			SizeF textSize = g.MeasureString(m_Text, m_Font);
+			
+			m_Height = System.Math.Max(bmpSize.Height, m_Font.Height);
+			m_Rect = new Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, m_Height);
+			m_BmpRect = new Rectangle(m_Rect.X, m_Rect.Y + (m_Height - bmpSize.Height)/2, bmpSize.Width, bmpSize.Height);
+			m_TextRect = new Rectangle(m_BmpRect.Right + 2, m_Rect.Y, (int)textSize.Width + 1, m_Height);
+			
+			if(!bCalcOnly)
+			{
+				Color textColor = m_ForeColor;
+				if(bSelected)
+				{
+					SolidBrush back = new SolidBrush(SystemColors.Highlight);
+					g.FillRectangle(back, m_TextRect);
+					back.Dispose();
+					textColor = SystemColors.HighlightText;
+				}
+				g.DrawImage(il.Images[m_Expanded ? m_ExpandedImageIndex : m_ImageIndex], m_BmpRect.X, m_BmpRect.Y);
+				SolidBrush fore = new SolidBrush(textColor);
+				g.DrawString(m_Text, m_Font, fore, m_TextRect.X, m_TextRect.Y + (m_Height - textSize.Height)/2);
+				fore.Dispose();
+			}
+			return m_Height;
+		}
 		
 		// Properties
 		public HtNode Parent { get{ return m_Parent; } set{ m_Parent = value; } }

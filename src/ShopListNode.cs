@@ -90,8 +90,7 @@ public class ShopListNode : HtNode
     }
 
     /// <summary>
-    /// Flips m_Buy only. The count, text, icon and ancestor totals stay as they were until
-    /// UpdateText runs.
+    /// Toggles Buy through ToggleBuy, so the count, text, icon and ancestor totals follow at once.
     /// </summary>
     public override void Enter()
     {
@@ -100,7 +99,7 @@ public class ShopListNode : HtNode
             case NodeType.Item:
             case NodeType.RecipeItem:
             case NodeType.SpecialItem:
-                m_Buy = !m_Buy;
+                ToggleBuy();
                 break;
         }
     }
@@ -118,9 +117,9 @@ public class ShopListNode : HtNode
         case NodeType.Item:
         case NodeType.RecipeItem:
         case NodeType.SpecialItem:
-            // As in Enter, this leaves the count, text and totals for a later UpdateText.
+            // As in Enter, the count, text and totals follow at once.
             if(m_BmpRect.Contains(pt.X, pt.Y))
-                m_Buy = !m_Buy;
+                ToggleBuy();
             break;
         }
     }
@@ -206,7 +205,7 @@ public class ShopListNode : HtNode
     #region OwnFunctions
     /// <summary>
     /// Containers re-sum their direct children. Leaves first rederive their count from Buy, so
-    /// changes made through Enter or Click are picked up here. For example, a location with three
+    /// the count always follows Buy. For example, a location with three
     /// items, one of them with Buy true, shows "(2 items to buy)". Children and parent must be
     /// ShopListNode, or the casts throw.
     /// </summary>
