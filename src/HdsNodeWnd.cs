@@ -168,6 +168,7 @@ namespace CyteNix
 		public void Clear()
 		{
 			m_Nodes.Clear();
+			m_SelectedNode = null;
 			if( m_bUpdate == false)
 				Invalidate();
 		}

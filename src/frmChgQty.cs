@@ -124,7 +124,7 @@ namespace CyteNix
 
 			// frmChgQty
 			this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
-			this.ClientSize = new System.Drawing.Size(240, 296);
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.bnOK);
 			this.Controls.Add(this.txUnit);
 			this.Controls.Add(this.label3);

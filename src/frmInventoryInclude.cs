@@ -109,7 +109,7 @@ namespace CyteNix
 
 			// frmInventoryInclude
 			this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
-			this.ClientSize = new System.Drawing.Size(240, 296);
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.bnSpecialItems);
 			this.Controls.Add(this.bnRecipes);
 			this.Controls.Add(this.chkIncludeItems);

@@ -20,6 +20,11 @@ namespace CyteNix
 		
 		private System.Windows.Forms.Button bnChangeQty;
 		private System.Windows.Forms.MainMenu mainMenu1;
+		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem miLoadTv;
+		private System.Windows.Forms.MenuItem miRemoveNode;
+		private System.Windows.Forms.MenuItem miClear;
+		private System.Windows.Forms.MenuItem miCount;
 	
 		public bool	bIsResume=false;
 		public bool bChangesSaved = true;
@@ -71,9 +76,13 @@ namespace CyteNix
 			tvInventoryList.ForeColor = System.Drawing.Color.Black;
 			tvInventoryList.Location = new System.Drawing.Point( 1,1 );
 			// Must follow InitializeComponent, which positions bnChangeQty. With its Top at 232
-			// the tree is 226 px high, and Width - 2 at x = 1 leaves a 1 px margin on each side.
-			tvInventoryList.Size = new System.Drawing.Size(base.Width - 2, bnChangeQty.Top - 6 );
+			// the tree is 226 px high, and ClientSize.Width - 2 at x = 1 leaves a 1 px margin on each
+			// side.
+			tvInventoryList.Size = new System.Drawing.Size(base.ClientSize.Width - 2, bnChangeQty.Top - 6 );
 			tvInventoryList.Setup();
+			// Registered after Setup's handlers, so these see the Buy that the tree has toggled.
+			tvInventoryList.m_NodeWnd.MouseDown += new MouseEventHandler(this.tvInventoryList_MouseDown);
+			tvInventoryList.m_NodeWnd.KeyDown += new KeyEventHandler(this.tvInventoryList_KeyDown);
 			this.Controls.Add( tvInventoryList ); 
 
 			hProgress = new HdsProgress();
@@ -92,6 +101,11 @@ namespace CyteNix
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(frmInventoryList));
 			this.bnChangeQty = new System.Windows.Forms.Button();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
+			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.miLoadTv = new System.Windows.Forms.MenuItem();
+			this.miRemoveNode = new System.Windows.Forms.MenuItem();
+			this.miClear = new System.Windows.Forms.MenuItem();
+			this.miCount = new System.Windows.Forms.MenuItem();
 			this.toolBar1 = new System.Windows.Forms.ToolBar();
 			this.bnSpace1 = new System.Windows.Forms.ToolBarButton();
 			this.tbBnOK = new System.Windows.Forms.ToolBarButton();
@@ -107,12 +121,45 @@ namespace CyteNix
 			this.bnChangeQty.Text = "Change Qty of Selected Item";
 			this.bnChangeQty.Click += new System.EventHandler(this.bnChangeQty_Click);
 			// 
+			// mainMenu1
+			// 
+			this.mainMenu1.MenuItems.Add(this.menuItem1);
+			// 
+			// menuItem1
+			// 
+			this.menuItem1.MenuItems.Add(this.miLoadTv);
+			this.menuItem1.MenuItems.Add(this.miRemoveNode);
+			this.menuItem1.MenuItems.Add(this.miClear);
+			this.menuItem1.MenuItems.Add(this.miCount);
+			this.menuItem1.Text = "Tree";
+			// 
+			// miLoadTv
+			// 
+			this.miLoadTv.Text = "Reload List";
+			this.miLoadTv.Click += new System.EventHandler(this.miLoadTv_Click);
+			// 
+			// miRemoveNode
+			// 
+			this.miRemoveNode.Text = "Remove Selected";
+			this.miRemoveNode.Click += new System.EventHandler(this.miRemoveNode_Click);
+			// 
+			// miClear
+			// 
+			this.miClear.Text = "Clear";
+			this.miClear.Click += new System.EventHandler(this.miClear_Click);
+			// 
+			// miCount
+			// 
+			this.miCount.Text = "Node Count";
+			this.miCount.Click += new System.EventHandler(this.miCount_Click);
+			// 
 			// toolBar1
 			// 
 			this.toolBar1.Buttons.Add(this.bnSpace1);
 			this.toolBar1.Buttons.Add(this.tbBnOK);
 			this.toolBar1.Buttons.Add(this.tbSpace2);
 			this.toolBar1.Buttons.Add(this.tbBnCancel);
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 			// 
@@ -143,6 +190,7 @@ namespace CyteNix
 			// frmInventoryList
 			// 
 			this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.bnChangeQty);
 			this.Controls.Add(this.toolBar1);
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -578,6 +626,7 @@ namespace CyteNix
 				// Any other result leaves the node unchanged.
 				if(dlgResult == DialogResult.OK)
 				{
+					bChangesSaved = false;
 					inode.Qty=frm.Value;
 					inode.Unit = frm.txUnit.Text;
 					inode.Descr =inode.Descr;// force any change to Text
@@ -969,6 +1018,30 @@ namespace CyteNix
 		#endregion
 
 		#region Events
+		/// <summary>
+		/// A tap on an item's icon has toggled its Buy, which leaves the list unsaved.
+		/// </summary>
+		private void tvInventoryList_MouseDown(object sender, MouseEventArgs e)
+		{
+			InvListNode inode = (InvListNode)tvInventoryList.Tree.SelectedNode;
+			if(IsItem(inode) && inode.BmpRect.Contains(e.X, e.Y))
+				bChangesSaved = false;
+		}
+
+		/// <summary>
+		/// Return on an item has toggled its Buy, which leaves the list unsaved.
+		/// </summary>
+		private void tvInventoryList_KeyDown(object sender, KeyEventArgs e)
+		{
+			if(e.KeyCode == Keys.Return && IsItem((InvListNode)tvInventoryList.Tree.SelectedNode))
+				bChangesSaved = false;
+		}
+
+		private bool IsItem(InvListNode inode)
+		{
+			return inode != null && (inode.Type == NodeType.Item || inode.Type == NodeType.RecipeItem || inode.Type == NodeType.SpecialItem);
+		}
+
 		private void frmInventoryList_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			//check for Buy changes
@@ -1004,8 +1077,10 @@ namespace CyteNix
 		}
 		/// <summary>
 		/// Runs the two saves one after another on worker threads, polling hProgress as the load
-		/// path does. The buy list is written only if the inventory list saved without error, and
-		/// either error closes the form.
+		/// path does. Status is set to Working before each thread starts, so each wait lasts until
+		/// that thread reports Finished or Error. The buy list is written only if the inventory list
+		/// saved without error, and either error closes the form; a finished save marks the changes
+		/// saved.
 		/// </summary>
 		private void DoSaves()
 		{
@@ -1016,6 +1091,7 @@ namespace CyteNix
 			hProgress.Refresh();
 			bool bDone=false;
 			bool bErr=false;
+			hProgress.Status = ProgressStatus.Working;
 			Thread t =new Thread(new ThreadStart(this.DoSaveInventoryList));
 			t.Start();
 			while(!bDone)
@@ -1045,6 +1121,7 @@ namespace CyteNix
 			// ** save the buy items list
 			bDone=false;
 			bErr=false;
+			hProgress.Status = ProgressStatus.Working;
 			Thread u =new Thread(new ThreadStart(this.DoSaveBuyItems));
 			u.Start();
 			while(!bDone)
@@ -1072,6 +1149,7 @@ namespace CyteNix
 				this.Close();
 				return;
 			}
+			bChangesSaved = true;
 		}
 		#endregion
 	} // class

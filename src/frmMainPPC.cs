@@ -115,6 +115,7 @@ namespace CyteNix
             this.toolBar1.Buttons.Add(this.tbBnOK);
             this.toolBar1.Buttons.Add(this.toolBarButton2);
             this.toolBar1.Buttons.Add(this.tBnCancel);
+            this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.toolBar1.ImageList = this.imageList1;
             this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
             this.toolBarButton1.ImageIndex = 0;
@@ -129,6 +130,7 @@ namespace CyteNix
 
             // frmMain
             this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
+            this.ClientSize = new System.Drawing.Size(240, 294);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.bnResumeShopping); 
             this.Controls.Add(this.bnResumeInventory);
@@ -137,7 +139,6 @@ namespace CyteNix
             this.Controls.Add(this.label1);
             this.Controls.Add(this.toolBar1);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            this.Menu = this.mainMenu1;
             this.MinimizeBox = false;
             this.Text = "1Trip!";
             this.Closing +=new System.ComponentModel.CancelEventHandler(this.frmMainPPC_Closing);

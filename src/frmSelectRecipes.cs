@@ -112,6 +112,7 @@ namespace CyteNix
             this.toolBar1.Buttons.Add(this.toolBarButton2);
             this.toolBar1.Buttons.Add(this.toolBarButton3);
             this.toolBar1.Buttons.Add(this.toolBarButton4);
+            this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.toolBar1.ImageList = this.imageList1;
             this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
             this.toolBarButton1.ImageIndex = 0;
@@ -121,6 +122,7 @@ namespace CyteNix
 
 			// Form3
             this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
+            this.ClientSize = new System.Drawing.Size(240, 294);
             this.Controls.Add(this.bnOK);
             this.Controls.Add(this.lvRecipes);
             this.Controls.Add(this.label1);

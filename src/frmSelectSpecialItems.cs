@@ -104,6 +104,7 @@ namespace CyteNix
 			toolBar1.Buttons.Add(this.toolBarButton2);
 			toolBar1.Buttons.Add(this.toolBarButton3);
 			toolBar1.Buttons.Add(this.toolBarButton4);
+			toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			toolBar1.ImageList = this.imageList1;
 			toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 			toolBarButton1.ImageIndex = 0;
@@ -111,6 +112,7 @@ namespace CyteNix
 			toolBarButton3.ImageIndex = 2;
 			toolBarButton4.ImageIndex = 3;
 			this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
+			this.ClientSize = new System.Drawing.Size(240, 294);
 			this.Controls.Add(this.bnOK);
 			this.Controls.Add(this.lvSpecialItems);
 			this.Controls.Add(this.label1);

@@ -51,9 +51,9 @@ namespace CyteNix
         {
             this.InitializeComponent();
 
-            // The tree is created after InitializeComponent, so base.Width and base.Height already
-            // give the form size. The tree starts at (1,10) and is 2 narrower and 12 shorter than
-            // the form.
+            // The tree is created after InitializeComponent, so base.ClientSize already gives the
+            // form size. The tree starts at (1,10) and is 2 narrower and 12 shorter than the form
+            // above the toolbar.
             this.tvShoppingList = new HdsTree
             {
                 // Modify Border of Tree
@@ -62,7 +62,7 @@ namespace CyteNix
                 BackColor = Color.LightGoldenrodYellow,			// what Tree is drawn on
                 ForeColor = Color.Black,
                 Location = new Point(1, 10),
-                Size = new Size(base.Width - 2, base.Height - 12)
+                Size = new Size(base.ClientSize.Width - 2, base.ClientSize.Height - this.toolBar1.Height - 12)
             };
             this.tvShoppingList.Setup();
             base.Controls.Add(this.tvShoppingList);
@@ -117,6 +117,7 @@ namespace CyteNix
             this.toolBar1.Buttons.Add(this.toolBarButton2);
             this.toolBar1.Buttons.Add(this.toolBarButton3);
             this.toolBar1.Buttons.Add(this.toolBarButton4);
+            this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.toolBar1.ImageList = this.imageList1;
             this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
             // 
@@ -139,10 +140,10 @@ namespace CyteNix
             // frmShoppingList
             // 
             this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
+            this.ClientSize = new System.Drawing.Size(240, 294);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.toolBar1);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            this.Menu = this.mainMenu1;
             this.MinimizeBox = false;
             this.Text = "1Trip!";
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmShoppingList_Closing);
@@ -906,6 +907,9 @@ namespace CyteNix
             this.hProgress.Refresh();
             bool bDone = false;
             bool error = false;
+            // Status still holds Finished from the load; Working here makes the wait last until the
+            // save thread reports Finished or Error.
+            this.hProgress.Status = ProgressStatus.Working;
             new System.Threading.Thread(new System.Threading.ThreadStart(this.DoSaveShoppingList)).Start();
             while (!bDone)
             {
