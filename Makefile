@@ -23,7 +23,6 @@ build/CyteNix.exe: $(wildcard src/*.cs stubs/*.cs) $(BITMAPS) build/forms.resour
 build/CyteNix.Tests.dll: build/CyteNix.exe $(wildcard tests/*.cs)
 	cp $(NUNIT) build/
 	$(MCS) -target:library -out:$@ $(REFS) -r:build/CyteNix.exe -r:$(NUNIT) $(wildcard tests/*.cs)
-	cp src/schema.sql stubs/example-data.sql build/
 
 test: build/CyteNix.Tests.dll
 	cd build && nunit-console -nologo -noshadow CyteNix.Tests.dll
