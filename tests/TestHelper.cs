@@ -26,6 +26,7 @@ namespace CyteNix.Tests
         /// </summary>
         public static DialogResult MessageAnswer = DialogResult.OK;
         private static Dictionary<Type, Action<Form>> s_Dialogs = new Dictionary<Type, Action<Form>>();
+        private static List<Form> s_Handled = new List<Form>();
         private static Timer s_Timer;
 
         public static string RepoDir
@@ -155,13 +156,41 @@ namespace CyteNix.Tests
         }
 
         /// <summary>
+        /// Puts a key into the message queue of the window, as the keyboard does.
+        /// </summary>
+        public static void PostKey(Control control, Keys key)
+        {
+            Assembly forms = typeof(Control).Assembly;
+            Type msg = forms.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = forms.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage", Members, null,
+                new Type[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, 0x100), (IntPtr)(int)key, IntPtr.Zero });
+        }
+
+        /// <summary>
+        /// Runs the action once from the message loop, a moment later.
+        /// </summary>
+        public static void Later(Action action)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                action();
+            };
+            timer.Start();
+        }
+
+        /// <summary>
         /// Starts answering: message boxes get MessageAnswer, and a dialog of a type given to
-        /// OnDialog gets its action once; any other dialog is closed.
+        /// OnDialog gets its action once; any other dialog is closed. Each dialog is taken once.
         /// </summary>
         public static void StartAnswering()
         {
             Shown.Clear();
             s_Dialogs.Clear();
+            s_Handled.Clear();
             MessageAnswer = DialogResult.OK;
             if (s_Timer == null)
             {
@@ -181,8 +210,9 @@ namespace CyteNix.Tests
         {
             foreach (Form form in new ArrayList(Application.OpenForms))
             {
-                if (!form.Visible || !form.Modal)
+                if (!form.Visible || !form.Modal || s_Handled.Contains(form))
                     continue;
+                s_Handled.Add(form);
                 Action<Form> action;
                 if (form.GetType().Name == "MessageBoxForm")
                 {

@@ -1,0 +1,167 @@
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace CyteNix.Tests
+{
+    /// <summary>
+    /// The trees of the inventory and shopping lists, built by the forms' own LoadTv and DoLoadTv.
+    /// </summary>
+    [TestFixture]
+    public class TreeTests
+    {
+        private frmMainPPC m_Main;
+
+        [SetUp]
+        public void SetUp()
+        {
+            TestHelper.StartAnswering();
+            TestHelper.NewDevice(true);
+            m_Main = TestHelper.StartMain();
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            TestHelper.MessageAnswer = DialogResult.No;
+            foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+                form.Close();
+        }
+
+        private HdsNodeWnd NewInventoryTree()
+        {
+            frmInventoryList frm = new frmInventoryList();
+            frm.bIsResume = false;
+            frm.Show();
+            HdsNodeWnd wnd = TestHelper.Tree(frm, "tvInventoryList");
+            TestHelper.Paint(wnd);
+            return wnd;
+        }
+
+        private HdsNodeWnd NewShoppingTree()
+        {
+            TestHelper.Execute("INSERT INTO BuyItem VALUES (1, 1, 30, 2, 'L'), (2, 3, 30, 1, 'pack'), (3, 6, 30, 1, 'tube')");
+            frmShoppingList frm = new frmShoppingList();
+            frm.bIsResume = false;
+            frm.Show();
+            HdsNodeWnd wnd = TestHelper.Tree(frm, "tvShoppingList");
+            TestHelper.Paint(wnd);
+            return wnd;
+        }
+
+        private static string Keys(HdsNodeWnd wnd, params Keys[] keys)
+        {
+            string path = "";
+            foreach (Keys key in keys)
+            {
+                TestHelper.Key(wnd, key);
+                path += ((InvListNode)wnd.SelectedNode).Descr + ";";
+            }
+            return path;
+        }
+
+        [Test]
+        public void ArrowKeysMoveTheSelectionWrappingAtTheEnds()
+        {
+            HdsNodeWnd wnd = NewInventoryTree();
+            Assert.AreEqual("My Home", ((InvListNode)wnd.SelectedNode).Descr);
+            // Down enters an expanded node and passes a collapsed one; Right expands into the first
+            // child; Left goes to the parent, then collapses it.
+            Assert.AreEqual("Fridge;Pantry;Rice;Pantry;Pantry;",
+                Keys(wnd, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Right,
+                    System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Left));
+            Assert.IsFalse(wnd.SelectedNode.Expanded);
+            // Up from the first node wraps to the last visible one, and Down from it back to the top.
+            Assert.AreEqual("Fridge;My Home;Freezer;My Home;",
+                Keys(wnd, System.Windows.Forms.Keys.Up, System.Windows.Forms.Keys.Up, System.Windows.Forms.Keys.Up,
+                    System.Windows.Forms.Keys.Down));
+        }
+
+        [Test]
+        public void ReturnAndATapOnTheIconToggleBuyWithTheInventoryTotals()
+        {
+            HdsNodeWnd wnd = NewInventoryTree();
+            InvListNode home = (InvListNode)wnd.Nodes[0];
+            InvListNode fridge = (InvListNode)home.Nodes[0];
+            Keys(wnd, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Right);
+            InvListNode milk = (InvListNode)wnd.SelectedNode;
+            InvListNode eggs = (InvListNode)fridge.Nodes[1];
+
+            TestHelper.Key(wnd, System.Windows.Forms.Keys.Return);
+            Assert.IsTrue(milk.Buy);
+            TestHelper.Tap(wnd, eggs);
+            Assert.AreSame(eggs, wnd.SelectedNode);
+            Assert.IsTrue(eggs.Buy);
+            Assert.AreEqual("Fridge  (2 items to buy)", fridge.Text);
+            Assert.AreEqual("My Home (2 items to buy)", home.Text);
+
+            TestHelper.Tap(wnd, milk);
+            Assert.IsFalse(milk.Buy);
+            Assert.AreEqual("My Home (1 items to buy)", home.Text);
+
+            // A tap on the text selects without toggling.
+            TestHelper.Paint(wnd);
+            Call(wnd, (int)milk.TextRect.X + 4, (int)milk.TextRect.Y + 2);
+            Assert.AreSame(milk, wnd.SelectedNode);
+            Assert.IsFalse(milk.Buy);
+        }
+
+        private static void Call(HdsNodeWnd wnd, int x, int y)
+        {
+            TestHelper.Call(wnd, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        [Test]
+        public void ReturnInTheShoppingTreeCountsWhatIsLeftToBuy()
+        {
+            HdsNodeWnd wnd = NewShoppingTree();
+            ShopListNode market = (ShopListNode)wnd.Nodes[0];
+            ShopListNode dairy = (ShopListNode)market.Nodes[0];
+            Assert.AreEqual("Supermarket (2 items to buy)", market.Text);
+            TestHelper.Key(wnd, System.Windows.Forms.Keys.Right);
+            TestHelper.Key(wnd, System.Windows.Forms.Keys.Right);
+            ShopListNode milk = (ShopListNode)wnd.SelectedNode;
+            Assert.AreEqual("Milk", milk.Descr);
+
+            TestHelper.Key(wnd, System.Windows.Forms.Keys.Return);
+            Assert.IsTrue(milk.Buy);
+            Assert.AreEqual("Dairy  (1 items to buy)", dairy.Text);
+            Assert.AreEqual("Supermarket (1 items to buy)", market.Text);
+            TestHelper.Tap(wnd, dairy.Nodes[1]);
+            Assert.AreEqual("Supermarket (0 items to buy)", market.Text);
+        }
+
+        [Test]
+        public void ATapOnAStoreIconExpandsIt()
+        {
+            HdsNodeWnd wnd = NewShoppingTree();
+            ShopListNode pharmacy = (ShopListNode)wnd.Nodes[1];
+            Assert.IsFalse(pharmacy.Expanded);
+            TestHelper.Tap(wnd, pharmacy);
+            Assert.IsTrue(pharmacy.Expanded);
+            Assert.AreSame(pharmacy, wnd.SelectedNode);
+            TestHelper.Tap(wnd, pharmacy);
+            Assert.IsFalse(pharmacy.Expanded);
+        }
+
+        [Test]
+        public void AKeySentToTheFocusedTreeOfAShownFormReachesIt()
+        {
+            frmInventoryList frm = new frmInventoryList();
+            frm.bIsResume = false;
+            string selected = null;
+            TestHelper.OnDialog<frmInventoryList>(delegate(frmInventoryList f)
+            {
+                HdsNodeWnd wnd = TestHelper.Tree(f, "tvInventoryList");
+                wnd.Focus();
+                TestHelper.PostKey(wnd, System.Windows.Forms.Keys.Down);
+                TestHelper.Later(delegate
+                {
+                    selected = ((InvListNode)wnd.SelectedNode).Descr;
+                    f.Close();
+                });
+            });
+            frm.ShowDialog();
+            Assert.AreEqual("Fridge", selected);
+        }
+    }
+}
