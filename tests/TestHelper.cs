@@ -135,6 +135,20 @@ namespace CyteNix.Tests
         }
 
         /// <summary>
+        /// The descriptions of the nodes and, in brackets, of their children, e.g. "Home[Fridge[Milk]]".
+        /// </summary>
+        public static string Dump(HtNodeCollection nodes)
+        {
+            List<string> parts = new List<string>();
+            foreach (HtNode node in nodes)
+            {
+                string descr = (node is InvListNode) ? ((InvListNode)node).Descr : ((ShopListNode)node).Descr;
+                parts.Add(node.Nodes.Count > 0 ? descr + "[" + Dump(node.Nodes) + "]" : descr);
+            }
+            return string.Join(",", parts.ToArray());
+        }
+
+        /// <summary>
         /// Paints the node window, which lays out every node's rects.
         /// </summary>
         public static void Paint(HdsNodeWnd wnd)
@@ -222,7 +236,9 @@ namespace CyteNix.Tests
                 else if (s_Dialogs.TryGetValue(form.GetType(), out action))
                 {
                     s_Dialogs.Remove(form.GetType());
-                    action(form);
+                    // Run from the message loop rather than from this tick, so that the dialogs
+                    // that the action opens are answered too.
+                    form.BeginInvoke(action, form);
                 }
                 else
                 {
@@ -230,6 +246,19 @@ namespace CyteNix.Tests
                     form.Close();
                 }
             }
+        }
+
+        /// <summary>
+        /// The open form of that type that is shown, or null.
+        /// </summary>
+        public static T Shows<T>() where T : Form
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form is T && form.Visible)
+                    return (T)form;
+            }
+            return null;
         }
 
         /// <summary>
