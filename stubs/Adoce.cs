@@ -27,6 +27,25 @@ namespace InTheHand.Data.Adoce
         {
             get { return m_ErrorCode; }
         }
+
+        /// <summary>
+        /// Runs the work, handing any other error on as an AdoceException.
+        /// </summary>
+        internal static T Wrap<T>(Func<T> work)
+        {
+            try
+            {
+                return work();
+            }
+            catch (AdoceException)
+            {
+                throw;
+            }
+            catch (Exception ex)
+            {
+                throw new AdoceException(ex.Message, ex);
+            }
+        }
     }
 
     /// <summary>
@@ -50,15 +69,12 @@ namespace InTheHand.Data.Adoce
                 m_ConnectionString.TrimStart('\\').Replace('\\', Path.DirectorySeparatorChar));
             if (!File.Exists(strPath))
                 throw new AdoceException("The database file " + strPath + " does not exist.", null);
-            try
+            m_Conn = AdoceException.Wrap(delegate
             {
-                m_Conn = new SqliteConnection("Data Source=" + strPath + ";FailIfMissing=True");
-                m_Conn.Open();
-            }
-            catch (Exception ex)
-            {
-                throw new AdoceException(ex.Message, ex);
-            }
+                SqliteConnection conn = new SqliteConnection("Data Source=" + strPath + ";FailIfMissing=True");
+                conn.Open();
+                return conn;
+            });
         }
 
         public void Close()
@@ -106,19 +122,11 @@ namespace InTheHand.Data.Adoce
 
         public int ExecuteNonQuery()
         {
-            try
+            return AdoceException.Wrap(delegate
             {
                 using (SqliteCommand cmd = m_Connection.NewSqliteCommand(m_CommandText))
                     return cmd.ExecuteNonQuery();
-            }
-            catch (AdoceException)
-            {
-                throw;
-            }
-            catch (Exception ex)
-            {
-                throw new AdoceException(ex.Message, ex);
-            }
+            });
         }
     }
 
@@ -144,18 +152,7 @@ namespace InTheHand.Data.Adoce
         #region Fill
         public int Fill(DataSet dataSet, string tableName)
         {
-            try
-            {
-                return DoFill(dataSet, tableName);
-            }
-            catch (AdoceException)
-            {
-                throw;
-            }
-            catch (Exception ex)
-            {
-                throw new AdoceException(ex.Message, ex);
-            }
+            return AdoceException.Wrap(delegate { return DoFill(dataSet, tableName); });
         }
 
         private int DoFill(DataSet dataSet, string tableName)
@@ -254,18 +251,7 @@ namespace InTheHand.Data.Adoce
 
         public int Update(DataTable dataTable)
         {
-            try
-            {
-                return DoUpdate(dataTable);
-            }
-            catch (AdoceException)
-            {
-                throw;
-            }
-            catch (Exception ex)
-            {
-                throw new AdoceException(ex.Message, ex);
-            }
+            return AdoceException.Wrap(delegate { return DoUpdate(dataTable); });
         }
 
         private int DoUpdate(DataTable dataTable)

@@ -8,26 +8,8 @@ namespace CyteNix.Tests
     /// New Inventory List with its pickers, Change Qty, saving and Resume Inventory.
     /// </summary>
     [TestFixture]
-    public class InventoryTests
+    public class InventoryTests : JobTest
     {
-        private frmMainPPC m_Main;
-
-        [SetUp]
-        public void SetUp()
-        {
-            TestHelper.StartAnswering();
-            TestHelper.NewDevice(true);
-            m_Main = TestHelper.StartMain();
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            TestHelper.MessageAnswer = DialogResult.No;
-            foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-                form.Close();
-        }
-
         private static void Tick(ListView lv, string text)
         {
             foreach (ListViewItem item in lv.Items)

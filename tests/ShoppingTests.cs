@@ -8,25 +8,8 @@ namespace CyteNix.Tests
     /// New Shopping List, checking off, saving and Resume Shopping.
     /// </summary>
     [TestFixture]
-    public class ShoppingTests
+    public class ShoppingTests : JobTest
     {
-        private frmMainPPC m_Main;
-
-        [SetUp]
-        public void SetUp()
-        {
-            TestHelper.StartAnswering();
-            TestHelper.NewDevice(true);
-            m_Main = TestHelper.StartMain();
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-                form.Close();
-        }
-
         /// <summary>
         /// Opens New Shopping List from the main menu, with milk, a recipe item and a special item
         /// to buy; each quantity differs from the one in its own table.

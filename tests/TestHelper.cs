@@ -9,6 +9,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
+using NUnit.Framework;
 
 namespace CyteNix.Tests
 {
@@ -269,6 +270,31 @@ namespace CyteNix.Tests
             frmMainPPC main = new frmMainPPC();
             main.Show();
             return main;
+        }
+    }
+
+    /// <summary>
+    /// A job's test starts with the example data and the main menu open, every message box and
+    /// dialog answered, and closes what it left open.
+    /// </summary>
+    public abstract class JobTest
+    {
+        protected frmMainPPC m_Main;
+
+        [SetUp]
+        public void SetUp()
+        {
+            TestHelper.StartAnswering();
+            TestHelper.NewDevice(true);
+            m_Main = TestHelper.StartMain();
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            TestHelper.MessageAnswer = DialogResult.No;
+            foreach (Form form in new ArrayList(Application.OpenForms))
+                form.Close();
         }
     }
 }

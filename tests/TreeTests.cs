@@ -7,26 +7,8 @@ namespace CyteNix.Tests
     /// The trees of the inventory and shopping lists, built by the forms' own LoadTv and DoLoadTv.
     /// </summary>
     [TestFixture]
-    public class TreeTests
+    public class TreeTests : JobTest
     {
-        private frmMainPPC m_Main;
-
-        [SetUp]
-        public void SetUp()
-        {
-            TestHelper.StartAnswering();
-            TestHelper.NewDevice(true);
-            m_Main = TestHelper.StartMain();
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            TestHelper.MessageAnswer = DialogResult.No;
-            foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-                form.Close();
-        }
-
         private HdsNodeWnd NewInventoryTree()
         {
             frmInventoryList frm = new frmInventoryList();
@@ -48,7 +30,7 @@ namespace CyteNix.Tests
             return wnd;
         }
 
-        private static string Keys(HdsNodeWnd wnd, params Keys[] keys)
+        private static string Press(HdsNodeWnd wnd, params Keys[] keys)
         {
             string path = "";
             foreach (Keys key in keys)
@@ -67,13 +49,11 @@ namespace CyteNix.Tests
             // Down enters an expanded node and passes a collapsed one; Right expands into the first
             // child; Left goes to the parent, then collapses it.
             Assert.AreEqual("Fridge;Pantry;Rice;Pantry;Pantry;",
-                Keys(wnd, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Right,
-                    System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Left));
+                Press(wnd, Keys.Down, Keys.Down, Keys.Right, Keys.Left, Keys.Left));
             Assert.IsFalse(wnd.SelectedNode.Expanded);
             // Up from the first node wraps to the last visible one, and Down from it back to the top.
             Assert.AreEqual("Fridge;My Home;Freezer;My Home;",
-                Keys(wnd, System.Windows.Forms.Keys.Up, System.Windows.Forms.Keys.Up, System.Windows.Forms.Keys.Up,
-                    System.Windows.Forms.Keys.Down));
+                Press(wnd, Keys.Up, Keys.Up, Keys.Up, Keys.Down));
         }
 
         [Test]
@@ -82,11 +62,11 @@ namespace CyteNix.Tests
             HdsNodeWnd wnd = NewInventoryTree();
             InvListNode home = (InvListNode)wnd.Nodes[0];
             InvListNode fridge = (InvListNode)home.Nodes[0];
-            Keys(wnd, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.Right);
+            Press(wnd, Keys.Down, Keys.Right);
             InvListNode milk = (InvListNode)wnd.SelectedNode;
             InvListNode eggs = (InvListNode)fridge.Nodes[1];
 
-            TestHelper.Key(wnd, System.Windows.Forms.Keys.Return);
+            TestHelper.Key(wnd, Keys.Return);
             Assert.IsTrue(milk.Buy);
             TestHelper.Tap(wnd, eggs);
             Assert.AreSame(eggs, wnd.SelectedNode);
@@ -100,12 +80,12 @@ namespace CyteNix.Tests
 
             // A tap on the text selects without toggling.
             TestHelper.Paint(wnd);
-            Call(wnd, (int)milk.TextRect.X + 4, (int)milk.TextRect.Y + 2);
+            TapAt(wnd, (int)milk.TextRect.X + 4, (int)milk.TextRect.Y + 2);
             Assert.AreSame(milk, wnd.SelectedNode);
             Assert.IsFalse(milk.Buy);
         }
 
-        private static void Call(HdsNodeWnd wnd, int x, int y)
+        private static void TapAt(HdsNodeWnd wnd, int x, int y)
         {
             TestHelper.Call(wnd, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
@@ -117,12 +97,12 @@ namespace CyteNix.Tests
             ShopListNode market = (ShopListNode)wnd.Nodes[0];
             ShopListNode dairy = (ShopListNode)market.Nodes[0];
             Assert.AreEqual("Supermarket (2 items to buy)", market.Text);
-            TestHelper.Key(wnd, System.Windows.Forms.Keys.Right);
-            TestHelper.Key(wnd, System.Windows.Forms.Keys.Right);
+            TestHelper.Key(wnd, Keys.Right);
+            TestHelper.Key(wnd, Keys.Right);
             ShopListNode milk = (ShopListNode)wnd.SelectedNode;
             Assert.AreEqual("Milk", milk.Descr);
 
-            TestHelper.Key(wnd, System.Windows.Forms.Keys.Return);
+            TestHelper.Key(wnd, Keys.Return);
             Assert.IsTrue(milk.Buy);
             Assert.AreEqual("Dairy  (1 items to buy)", dairy.Text);
             Assert.AreEqual("Supermarket (1 items to buy)", market.Text);
@@ -153,7 +133,7 @@ namespace CyteNix.Tests
             {
                 HdsNodeWnd wnd = TestHelper.Tree(f, "tvInventoryList");
                 wnd.Focus();
-                TestHelper.PostKey(wnd, System.Windows.Forms.Keys.Down);
+                TestHelper.PostKey(wnd, Keys.Down);
                 TestHelper.Later(delegate
                 {
                     selected = ((InvListNode)wnd.SelectedNode).Descr;
