@@ -205,9 +205,9 @@ public class ShopListNode : HtNode
     #region OwnFunctions
     /// <summary>
     /// Containers re-sum their direct children. Leaves first rederive their count from Buy, so
-    /// the count always follows Buy. For example, a location with three
-    /// items, one of them with Buy true, shows "(2 items to buy)". Children and parent must be
-    /// ShopListNode, or the casts throw.
+    /// the count always follows Buy. For example, a location with three items, one of them with
+    /// Buy true, shows "(2 items to buy)". Children and parent must be ShopListNode, or the casts
+    /// throw.
     /// </summary>
     public override void UpdateText(bool bUpdateParent)
     {
