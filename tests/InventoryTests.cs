@@ -87,16 +87,6 @@ namespace CyteNix.Tests
             CollectionAssert.AreEqual(new string[] { "1|102" }, TestHelper.Query("SELECT * FROM SelectedSpecialItems"));
         }
 
-        private frmInventoryList ShowNewList()
-        {
-            frmInventoryList frm = new frmInventoryList();
-            frm.bIsResume = false;
-            frm.bChangesSaved = false;
-            frm.Show();
-            TestHelper.Paint(TestHelper.Tree(frm, "tvInventoryList"));
-            return frm;
-        }
-
         private static void ChangeQty(frmInventoryList frm, int qty, string unit, int imageIndex)
         {
             TestHelper.OnDialog<frmChgQty>(delegate(frmChgQty f)
@@ -111,7 +101,7 @@ namespace CyteNix.Tests
         [Test]
         public void ChangeQtySetsTheSelectedItemsQuantityAndUnit()
         {
-            frmInventoryList frm = ShowNewList();
+            frmInventoryList frm = ShowNewInventoryList();
             HdsNodeWnd wnd = TestHelper.Tree(frm, "tvInventoryList");
             InvListNode fridge = (InvListNode)wnd.Nodes[0].Nodes[0];
             InvListNode eggs = (InvListNode)fridge.Nodes[1];
@@ -139,7 +129,7 @@ namespace CyteNix.Tests
         [Test]
         public void OkSavesTheListAndResumeShowsItAgain()
         {
-            frmInventoryList frm = ShowNewList();
+            frmInventoryList frm = ShowNewInventoryList();
             HdsNodeWnd wnd = TestHelper.Tree(frm, "tvInventoryList");
             HtNode fridge = wnd.Nodes[0].Nodes[0];
             HtNode pantry = wnd.Nodes[0].Nodes[1];
@@ -208,7 +198,7 @@ namespace CyteNix.Tests
         [Test]
         public void MenuRemovesTheSelectedNodeClearsAndReloads()
         {
-            frmInventoryList frm = ShowNewList();
+            frmInventoryList frm = ShowNewInventoryList();
             HdsNodeWnd wnd = TestHelper.Tree(frm, "tvInventoryList");
             HtNode home = wnd.Nodes[0];
             wnd.SelectedNode = home.Nodes[2];

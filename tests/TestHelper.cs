@@ -296,5 +296,19 @@ namespace CyteNix.Tests
             foreach (Form form in new ArrayList(Application.OpenForms))
                 form.Close();
         }
+
+        /// <summary>
+        /// Shows a new, unsaved inventory list, as frmInventoryInclude opens it, with its tree
+        /// painted.
+        /// </summary>
+        protected frmInventoryList ShowNewInventoryList()
+        {
+            frmInventoryList frm = new frmInventoryList();
+            frm.bIsResume = false;
+            frm.bChangesSaved = false;
+            frm.Show();
+            TestHelper.Paint(TestHelper.Tree(frm, "tvInventoryList"));
+            return frm;
+        }
     }
 }

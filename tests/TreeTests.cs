@@ -11,12 +11,7 @@ namespace CyteNix.Tests
     {
         private HdsNodeWnd NewInventoryTree()
         {
-            frmInventoryList frm = new frmInventoryList();
-            frm.bIsResume = false;
-            frm.Show();
-            HdsNodeWnd wnd = TestHelper.Tree(frm, "tvInventoryList");
-            TestHelper.Paint(wnd);
-            return wnd;
+            return TestHelper.Tree(ShowNewInventoryList(), "tvInventoryList");
         }
 
         private HdsNodeWnd NewShoppingTree()
