@@ -125,7 +125,7 @@ namespace CyteNix
 			Pen blue = new Pen(Color.Blue);
 			// Two offset rectangles give a 2 px blue border inside the client area.
 			pe.Graphics.DrawRectangle(blue, 0, 0, this.Width-1, this.Height-1);
-			pe.Graphics.DrawRectangle(blue, 1, 1, this.Width-2, this.Height-2);
+			pe.Graphics.DrawRectangle(blue, 1, 1, this.Width-3, this.Height-3);
 			blue.Dispose();
 			
 		}

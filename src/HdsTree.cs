@@ -23,13 +23,13 @@ namespace CyteNix
 		{
 			// Create the panel
 			m_NodeWnd = new HdsNodeWnd();
-			m_NodeWnd.Location = new Point(Left+1,Top+1);
+			m_NodeWnd.Location = new Point(1,1);
 			// Leaves 12 px for the scroll bar and 2 px for the border.
 			m_NodeWnd.Size = new Size(Width-12-2,Height-2);
 
 			// Create the scroll bar
 			m_ScrollBar = new VScrollBar();
-			m_ScrollBar.Location = new Point(m_NodeWnd.Right, Top );
+			m_ScrollBar.Location = new Point(m_NodeWnd.Right, 0 );
 			m_ScrollBar.Size = new Size(12, Height-2);
 			m_ScrollBar.Minimum = 0;
 			// Starting value only; every paint of the node window resets Maximum to the tree
@@ -61,7 +61,7 @@ namespace CyteNix
 		protected override void OnPaint(PaintEventArgs pe)
 		{
 			Pen blue = new Pen(Color.Blue);
-			pe.Graphics.DrawRectangle(blue, Left, Top, Right, Bottom);
+			pe.Graphics.DrawRectangle(blue, 0, 0, Width-1, Height-1);
 			blue.Dispose();
 		}
 

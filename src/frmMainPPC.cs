@@ -256,7 +256,8 @@ namespace CyteNix
 
         private void frmMainPPC_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            m_dbcValreFen.Close();
+            if (m_dbcValreFen != null)
+                m_dbcValreFen.Close();
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace CyteNix
 {
 	/// <summary>
 	/// Lists recipes with checkboxes. Saving appends the checked recipes' items to SelectedRecipes
-	/// and returns DialogResult.OK.
+	/// and, when that succeeds, returns DialogResult.OK.
 	/// </summary>
 	public class frmSelectRecipes : System.Windows.Forms.Form
 	{
@@ -191,15 +191,14 @@ namespace CyteNix
 
         private void bnOK_Click(object sender, System.EventArgs e)
         {
-            SaveSelections();
-
             //we need this for frmShoppingList. Its does a "if (frm2.ShowDialog()== DialogResult.OK)"
-            this.DialogResult = DialogResult.OK;
+            if (SaveSelections())
+                this.DialogResult = DialogResult.OK;
 
             this.Close();   //when "bnOK" form not using this.ShowDialog(), still closes OK.
         }
 
-        private void SaveSelections()
+        private bool SaveSelections()
         {
             DataTable dt;
             try
@@ -218,9 +217,13 @@ namespace CyteNix
                 daRecipeItem = new AdoceDataAdapter("RecipeItem", dbcValreFen);
                 dsRecipeItem1 = new DataSet("RecipeItem");
 
-                // Ids restart at 1 on every save and rise once per added row. For example, two
-                // checked recipes with 3 and 2 items get Ids 1 to 5.
+                // Ids go on after the highest saved one and rise once per added row. For example,
+                // two checked recipes with 3 and 2 items get Ids 1 to 5 in an empty table.
                 int nRecItemId = 1;
+                foreach (DataRow savedRow in dt.Rows)
+                {
+                    nRecItemId = Math.Max(nRecItemId, (int)savedRow["Id"] + 1);
+                }
                 int nRecipes = lvRecipes.Items.Count;
                 for (int nRecipe = 0; nRecipe < nRecipes; nRecipe++)
                 {
@@ -251,11 +254,13 @@ namespace CyteNix
                 }
                 //Update the table
                 daSelectedRecipes.Update(dsSelectedRecipes1, "SelectedRecipes");
+                return true;
             }
             catch (AdoceException ex)
             {
                 string msg = "Message: " + ex.Message + "\nOther: " + ex.ToString() + "\n";
                 MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                return false;
             }
         }
 
@@ -268,9 +273,9 @@ namespace CyteNix
             //image index must match the images and buttons created above
             if (e.Button.ImageIndex == 1)
             {   //button ok
-                SaveSelections();
                 //we need this for frmShoppingList. Its does a "if (frm2.ShowDialog()== DialogResult.OK)"
-                DialogResult = DialogResult.OK;
+                if (SaveSelections())
+                    DialogResult = DialogResult.OK;
                 this.Close();   //when "bnOK" form not using this.ShowDialog(), still closes OK.
             }
             else if (e.Button.ImageIndex == 3)

@@ -195,8 +195,8 @@ namespace CyteNix
 		/// <param name="e">ignored</param>
 		private void bnOK_Click(object sender, System.EventArgs e)
 		{
-			this.SaveSelections();
-			this.DialogResult = DialogResult.OK;
+			if (this.SaveSelections())
+				this.DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -204,7 +204,7 @@ namespace CyteNix
 		/// Loops through the special items in lvSpecialitems to find which checkboxes are checked, and
 		/// adding the ones that are to SelectedSpecialItems in the database.
 		/// </summary>
-		private void SaveSelections()
+		private bool SaveSelections()
 		{
 			// Save to SelectedSpecialItems
 			try
@@ -241,15 +241,17 @@ namespace CyteNix
 						}
 					}
 				}
-				// One Update sends the deletions and the new rows together. The error handler only
-				// shows the message, so callers still go on to set OK and close.
+				// One Update sends the deletions and the new rows together. On an error callers close
+				// without setting OK.
 				daSelectedSpecialItems.Update(dsSelectedSpecialItems1, "SelectedSpecialItems");
+				return true;
 			}
 			catch(AdoceException err)
 			{
 				string strErr = "Message: " + err.Message + 
 					"\nOther: " + err.ToString() + "\n";
 				MessageBox.Show(strErr, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
 			}
 		}
 		/// <summary>
@@ -263,8 +265,8 @@ namespace CyteNix
 			// indexes changes which button saves. Index 1 saves and confirms, like bnOK.
 			if (e.Button.ImageIndex == 1)
 			{
-				this.SaveSelections();
-				this.DialogResult = DialogResult.OK;
+				if (this.SaveSelections())
+					this.DialogResult = DialogResult.OK;
 				Close();
 			}
 			else if (e.Button.ImageIndex == 3)

@@ -52,8 +52,8 @@ namespace CyteNix
             this.InitializeComponent();
 
             // The tree is created after InitializeComponent, so base.ClientSize already gives the
-            // form size. The tree starts at (1,10) and is 2 narrower and 12 shorter than the form
-            // above the toolbar.
+            // form size. The tree starts at (1,20), below the title, and is 2 narrower and 22
+            // shorter than the form above the toolbar.
             this.tvShoppingList = new HdsTree
             {
                 // Modify Border of Tree
@@ -61,8 +61,8 @@ namespace CyteNix
                 // Modify coloring of Tree
                 BackColor = Color.LightGoldenrodYellow,			// what Tree is drawn on
                 ForeColor = Color.Black,
-                Location = new Point(1, 10),
-                Size = new Size(base.ClientSize.Width - 2, base.ClientSize.Height - this.toolBar1.Height - 12)
+                Location = new Point(1, 20),
+                Size = new Size(base.ClientSize.Width - 2, base.ClientSize.Height - this.toolBar1.Height - 22)
             };
             this.tvShoppingList.Setup();
             base.Controls.Add(this.tvShoppingList);

@@ -72,7 +72,7 @@ namespace CyteNix.Tests
             frm.Show();
             Tick(TestHelper.Get<ListView>(frm, "lvRecipes"), "Spaghetti bolognese");
             TestHelper.ClickToolBar(frm, 1);
-            CollectionAssert.AreEqual(new string[] { "1|201", "2|202", "1|203", "2|204", "3|205" },
+            CollectionAssert.AreEqual(new string[] { "1|201", "2|202", "3|203", "4|204", "5|205" },
                 TestHelper.Query("SELECT Id, RecipeId FROM SelectedRecipes ORDER BY rowid"));
         }
 

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -116,6 +117,22 @@ namespace CyteNix.Tests
             Assert.AreSame(pharmacy, wnd.SelectedNode);
             TestHelper.Tap(wnd, pharmacy);
             Assert.IsFalse(pharmacy.Expanded);
+        }
+
+        [Test]
+        public void ATreeBelowTheFormsTopKeepsItsPartsAndBorderInside()
+        {
+            HdsNodeWnd wnd = NewShoppingTree();
+            HdsTree tree = (HdsTree)wnd.Parent;
+            Assert.AreEqual(new Point(1, 1), wnd.Location);
+            Assert.AreEqual(new Rectangle(tree.Width - 13, 0, 12, tree.Height - 2), tree.m_ScrollBar.Bounds);
+            Bitmap bmp = new Bitmap(tree.Width, tree.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                TestHelper.Call(tree, "OnPaint", new PaintEventArgs(g, tree.ClientRectangle));
+            }
+            Assert.AreEqual(Color.Blue.ToArgb(), bmp.GetPixel(0, tree.Height - 1).ToArgb());
+            Assert.AreEqual(Color.Blue.ToArgb(), bmp.GetPixel(tree.Width - 1, 0).ToArgb());
         }
 
         [Test]
