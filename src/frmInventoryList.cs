@@ -616,7 +616,7 @@ namespace CyteNix
 			InvListNode inode= (InvListNode)this.tvInventoryList.Tree.SelectedNode;
 			if(inode == null)return;
 			// valid types to change qty
-			if (inode.Type == NodeType.Item | inode.Type == NodeType.RecipeItem || inode.Type == NodeType.SpecialItem)
+			if (IsItem(inode))
 			{
 				frmChgQty frm = new frmChgQty();
 				frm.Value = inode.Qty;

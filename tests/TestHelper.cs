@@ -17,6 +17,7 @@ namespace CyteNix.Tests
     {
         private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic
             | BindingFlags.Instance | BindingFlags.Static;
+        private const string Database = "Data Source=Program Files/1TripPPC/1Trip.cdb";
 
         /// <summary>
         /// Captions of the message boxes answered, and type names of unexpected dialogs closed.
@@ -67,7 +68,7 @@ namespace CyteNix.Tests
         public static List<string> Query(string sql)
         {
             List<string> rows = new List<string>();
-            using (SqliteConnection conn = new SqliteConnection("Data Source=Program Files/1TripPPC/1Trip.cdb"))
+            using (SqliteConnection conn = new SqliteConnection(Database))
             {
                 conn.Open();
                 using (SqliteCommand cmd = conn.CreateCommand())
@@ -89,7 +90,7 @@ namespace CyteNix.Tests
 
         public static void Execute(string sql)
         {
-            using (SqliteConnection conn = new SqliteConnection("Data Source=Program Files/1TripPPC/1Trip.cdb"))
+            using (SqliteConnection conn = new SqliteConnection(Database))
             {
                 conn.Open();
                 using (SqliteCommand cmd = conn.CreateCommand())
