@@ -364,7 +364,7 @@ namespace CyteNix
 				sql = sql + "FROM (Inventory INNER JOIN HomeLocation ON Inventory.Id = HomeLocation.HomeLocId) ";
 				// RecType 20 rows become Location nodes in LoadTv. Descr and Notes come from
 				// HomeLocation; Qty, Unit and Buy stay DBNull.
-				sql = sql + "WHERE (Inventory.RecType = " + 20.ToString()  + ")";
+				sql = sql + "WHERE (Inventory.RecType = " + (int)NodeType.Location + ")";
 
 				this.daILInvHomeLoc = new AdoceDataAdapter(sql,dbcValreFen);
 				this.dsILInvHomeLoc1 = new DataSet("InvHomeLoc");
@@ -417,7 +417,7 @@ namespace CyteNix
 				sql = "";
 				sql = "SELECT Inventory.HomeLocSeq, Inventory.RecType, Inventory.HomeItemSeq, Inventory.Id, Item.Descr, Item.Notes, Item.Qty, Item.Unit, Inventory.InventoryId ";
 				sql = sql  + "FROM (Inventory INNER JOIN Item ON Inventory.Id = Item.ItemId)" ;
-				sql = sql + "WHERE (Inventory.RecType = " + 30.ToString()  + ")";
+				sql = sql + "WHERE (Inventory.RecType = " + (int)NodeType.Item + ")";
 
 				this.daILInvItem = new AdoceDataAdapter(sql,dbcValreFen);
 				this.dsILInvItem1 = new DataSet("InvItem");
@@ -475,7 +475,7 @@ namespace CyteNix
 				sql = "SELECT Inventory.HomeLocSeq, Inventory.RecType, Inventory.HomeItemSeq, Inventory.Id, SpecialItem.Descr, SpecialItem.Notes, SpecialItem.Qty, SpecialItem.Unit, Inventory.InventoryId ";
 				sql = sql + "FROM ((Inventory INNER JOIN SelectedSpecialItems ON Inventory.Id = SelectedSpecialItems.SpecialItemId)  INNER JOIN SpecialItem ON SelectedSpecialItems.SpecialItemId = SpecialItem.SpecialItemId)";
 				// Only special items listed in SelectedSpecialItems are included.
-				sql = sql + "WHERE (Inventory.RecType = " + 38.ToString()  + ")";
+				sql = sql + "WHERE (Inventory.RecType = " + (int)NodeType.SpecialItem + ")";
 
 				this.daILInvSpecialItem = new AdoceDataAdapter(sql,dbcValreFen);
 				this.dsILInvSpecialItem1 = new DataSet("InvSpecialItem");
@@ -533,7 +533,7 @@ namespace CyteNix
 				sql = sql + "SelectedRecipes ON Inventory.Id = SelectedRecipes.RecipeId) ";
 				sql = sql + "INNER JOIN RecipeItem ON SelectedRecipes.RecipeId = RecipeItem.RecipeItemId)" ;
 				sql = sql + "  WHERE " ;
-				sql = sql + " (Inventory.RecType = " + 35.ToString()  + ")";
+				sql = sql + " (Inventory.RecType = " + (int)NodeType.RecipeItem + ")";
 				
 				this.daILInvRecipeItem = new AdoceDataAdapter(sql,dbcValreFen);
 				this.dsILInvRecipeItem1 = new DataSet("InvRecipeItem");
@@ -660,11 +660,11 @@ namespace CyteNix
 
 
 				tvInventoryList.Clear();
-				InvListNode store = new InvListNode(NodeType.Store, (long)0,0, "My Home");
+				InvListNode store = new InvListNode(NodeType.Store, 0,0, "My Home");
 				store.NodeFont = new Font("Arial", 8.25F, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Underline);
 				store.ForeColor = System.Drawing.Color.Black;
-				store.ImageIndex = 0;
-				store.ExpandedImageIndex = 1;
+				store.ImageIndex = (int)InventoryImages.tvi_home_collapsed;
+				store.ExpandedImageIndex = (int)InventoryImages.tvi_home_expanded;
 				this.tvInventoryList.AddNode(store);	
 
 				InvListNode location=null;
@@ -683,14 +683,14 @@ namespace CyteNix
 					// as short and Id as int. A DBNull in any of them throws InvalidCastException,
 					// which the AdoceException handler does not catch. Location rows carry no Qty,
 					// Unit or Buy, so only the item branches read those.
-					if((short)r["RecType"] == 20 )
+					if((short)r["RecType"] == (int)NodeType.Location )
 					{
 						location = new InvListNode(); 
 						// font
 						location.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold );
 						location.ForeColor = Color.DarkGreen;
-						location.ImageIndex = 2;
-						location.ExpandedImageIndex = 3;
+						location.ImageIndex = (int)InventoryImages.tvi_loc_collapsed;
+						location.ExpandedImageIndex = (int)InventoryImages.tvi_loc_expanded;
 						location.Type = NodeType.Location;
 						location.Descr = r["Descr"].ToString();
 						location.Id = (int)r["Id"];
@@ -699,14 +699,14 @@ namespace CyteNix
 
 					}
 					// items
-					else if((short)r["RecType"] == 30 )
+					else if((short)r["RecType"] == (int)NodeType.Item )
 					{
 						item = new InvListNode(); 
 						// font
 						item.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold );
 						item.ForeColor = Color.DarkBlue;
-						item.ImageIndex = 4;
-						item.ExpandedImageIndex = 4;
+						item.ImageIndex = (int)InventoryImages.tvi_item_nobuy;
+						item.ExpandedImageIndex = (int)InventoryImages.tvi_item_nobuy;
 						item.Type = NodeType.Item;
 						item.Descr = r["Descr"].ToString();
 						item.Id = (int)r["Id"];
@@ -728,8 +728,8 @@ namespace CyteNix
 							// font
 							itemnotes.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic );
 							itemnotes.ForeColor = Color.DarkRed;
-							itemnotes.ImageIndex = 10;
-							itemnotes.ExpandedImageIndex = 10;
+							itemnotes.ImageIndex = (int)InventoryImages.tvi_notes;
+							itemnotes.ExpandedImageIndex = (int)InventoryImages.tvi_notes;
 							itemnotes.Type = NodeType.Notes;
 							itemnotes.Descr = r["Notes"].ToString();
 							itemnotes.Id = (int)r["Id"];
@@ -738,15 +738,15 @@ namespace CyteNix
 						}
 					}
 						// RecipeItem
-					else if((short)r["RecType"] == 35 )
+					else if((short)r["RecType"] == (int)NodeType.RecipeItem )
 					{
 						// item Nodes
 						item = new InvListNode(); 
 						// font
 						item.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold );
 						item.ForeColor = Color.DarkMagenta;
-						item.ImageIndex = 6;
-						item.ExpandedImageIndex = 6;
+						item.ImageIndex = (int)InventoryImages.tvi_recipeitem_nobuy;
+						item.ExpandedImageIndex = (int)InventoryImages.tvi_recipeitem_nobuy;
 						item.Type = NodeType.RecipeItem;
 						item.Descr = r["Descr"].ToString();
 						item.Id = (int)r["Id"];
@@ -768,8 +768,8 @@ namespace CyteNix
 							// font
 							itemnotes.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic );
 							itemnotes.ForeColor = Color.DarkRed;
-							itemnotes.ImageIndex = 10;
-							itemnotes.ExpandedImageIndex = 10;
+							itemnotes.ImageIndex = (int)InventoryImages.tvi_notes;
+							itemnotes.ExpandedImageIndex = (int)InventoryImages.tvi_notes;
 							itemnotes.Type = NodeType.Notes;
 							itemnotes.Descr = r["Notes"].ToString();
 							itemnotes.Id = (int)r["Id"];
@@ -778,15 +778,15 @@ namespace CyteNix
 						}
 					}
 						// specialitem
-					else if((short)r["RecType"] == 38 )
+					else if((short)r["RecType"] == (int)NodeType.SpecialItem )
 					{
 						// item Nodes
 						item = new InvListNode(); 
 						// font
 						item.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold );
 						item.ForeColor = Color.DarkCyan;
-						item.ImageIndex = 8;
-						item.ExpandedImageIndex = 8;
+						item.ImageIndex = (int)InventoryImages.tvi_specialitem_nobuy;
+						item.ExpandedImageIndex = (int)InventoryImages.tvi_specialitem_nobuy;
 						item.Type = NodeType.SpecialItem;
 						item.Descr = r["Descr"].ToString();
 						item.Id = (int)r["Id"];
@@ -807,8 +807,8 @@ namespace CyteNix
 							// font
 							itemnotes.NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic );
 							itemnotes.ForeColor = Color.DarkRed;
-							itemnotes.ImageIndex = 10;
-							itemnotes.ExpandedImageIndex = 10;
+							itemnotes.ImageIndex = (int)InventoryImages.tvi_notes;
+							itemnotes.ExpandedImageIndex = (int)InventoryImages.tvi_notes;
 							itemnotes.Type = NodeType.Notes;
 							itemnotes.Descr = r["Notes"].ToString();
 							itemnotes.Id = (int)r["Id"];
@@ -820,8 +820,7 @@ namespace CyteNix
 				// do not allow empty sections:
 				// 1. Locations  with no items/recipes/specialItems 
 
-				HdsTree tvTree = tvInventoryList;
-				foreach (InvListNode aStoreNode in tvTree.Nodes)
+				foreach (InvListNode aStoreNode in tvInventoryList.Nodes)
 				{
 					// Walks backwards so that removing a location does not shift the index of
 					// locations not yet visited.
@@ -835,7 +834,7 @@ namespace CyteNix
 					}
 				}
 				// change text  to include number of items
-				foreach (InvListNode aStoreNode in tvTree.Nodes)
+				foreach (InvListNode aStoreNode in tvInventoryList.Nodes)
 				{
 					foreach (InvListNode aLocNode in aStoreNode.Nodes)
 					{
@@ -950,8 +949,7 @@ namespace CyteNix
 				dtBuyItem1 =dsBuyItem1.Tables["BuyItem"];
 				//build buy list from tree
 				//get each node with Buy == true and add to BuyItem
-				HdsTree tvTree = tvInventoryList;
-				foreach (InvListNode aStoreNode in tvTree.Nodes)
+				foreach (InvListNode aStoreNode in tvInventoryList.Nodes)
 				{
 					foreach (InvListNode aLocationNode in aStoreNode.Nodes)
 					{

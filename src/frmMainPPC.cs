@@ -128,7 +128,7 @@ namespace CyteNix
             this.label2.Location = new System.Drawing.Point(8, 240);
             this.label2.Text = "Version 1.07";
 
-            // frmMain
+            // frmMainPPC
             this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.ClientSize = new System.Drawing.Size(240, 294);
             this.Controls.Add(this.label2);
@@ -187,17 +187,17 @@ namespace CyteNix
         {
             // A new inventory opens frmInventoryInclude modeless, while resuming opens
             // frmInventoryList modally.
-            frmInventoryInclude frmInventoryInclude2 = new frmInventoryInclude();
-            frmInventoryInclude2.Show();
+            frmInventoryInclude frm = new frmInventoryInclude();
+            frm.Show();
         }
 
         private void bnShopping_Click(object sender, System.EventArgs e)
         {
-            frmShoppingList frmShoppingList2 = new frmShoppingList();
+            frmShoppingList frm = new frmShoppingList();
             // The flag must be set before the form is shown. New lists open modeless; resumed ones
             // open modally.
-            frmShoppingList2.bIsResume = false;
-            frmShoppingList2.Show();
+            frm.bIsResume = false;
+            frm.Show();
         }
 
         /// <summary>
@@ -230,16 +230,16 @@ namespace CyteNix
 
         private void bnResumeShopping_Click(object sender, System.EventArgs e)
         {
-            frmShoppingList frmShoppingList2 = new frmShoppingList();
-            frmShoppingList2.bIsResume = true;
-            frmShoppingList2.ShowDialog();
+            frmShoppingList frm = new frmShoppingList();
+            frm.bIsResume = true;
+            frm.ShowDialog();
         }
 
         private void bnResumeInventory_Click(object sender, System.EventArgs e)
         {
-            frmInventoryList frmInventoryList2 = new frmInventoryList();
-            frmInventoryList2.bIsResume = true;
-            frmInventoryList2.ShowDialog();
+            frmInventoryList frm = new frmInventoryList();
+            frm.bIsResume = true;
+            frm.ShowDialog();
         }
 
         /// <summary>

@@ -167,14 +167,13 @@ namespace CyteNix
                     this.hProgress.BringToFront();
                     this.hProgress.Show();
                     this.hProgress.Refresh();
-                    // flag ends the wait loop. flag2 records that the worker reported Error.
-                    bool flag = false;
-                    bool flag2 = false;
+                    bool bDone = false;
+                    bool bErr = false;
                     // The work runs on a separate thread while this loop polls the progress status
                     // after each WaitEvent. The loop ends only on Finished or Error, so
                     // DoShoppingListCreate has to finish by setting one of those two.
                     new System.Threading.Thread(new System.Threading.ThreadStart(this.DoShoppingListCreate)).Start();
-                    while (!flag)
+                    while (!bDone)
                     {
                         this.hProgress.WaitEvent();
                         ProgressStatus status = this.hProgress.Status;
@@ -182,16 +181,16 @@ namespace CyteNix
                         this.hProgress.Refresh();
                         if (status == ProgressStatus.Finished)
                         {
-                            flag = true;
+                            bDone = true;
                         }
                         else if (status == ProgressStatus.Error)
                         {
-                            flag2 = true;
-                            flag = true;
+                            bErr = true;
+                            bDone = true;
                         }
                     }
                     this.hProgress.Hide();
-                    if (flag2)
+                    if (bErr)
                     {
                         MessageBox.Show("There was an error loading the data.",
                             "Data Error", MessageBoxButtons.OK,
@@ -315,66 +314,65 @@ namespace CyteNix
                 DataTable dtShoppingList = dsShoppingList.Tables["ShoppingList"];
                 this.tvShoppingList.Clear();
 
-                ShopListNode resultNode = null;
                 ShopListNode storeNode = null;
                 ShopListNode siLocNode = null;
                 ShopListNode itemNode = null;
-                ShopListNode notNode = null;
-                foreach (DataRow row2 in dtShoppingList.Rows)
+                ShopListNode notesNode = null;
+                foreach (DataRow row in dtShoppingList.Rows)
                 {
                     // RecType 10 is a store, 20 a location, 30 a regular item, 35 a recipe item
                     // and 38 a special item. Rows with any other code are skipped. storeNode and
                     // siLocNode hold the most recent store and location, so a 20 row must come
                     // after a 10 row, and an item row after a 20 row.
-                    if ((short)row2["RecType"] == 10)
+                    if ((short)row["RecType"] == (int)NodeType.Store)
                     {
                         storeNode = new ShopListNode
                         {
                             NodeFont = new Font("Arial", 8.25F, FontStyle.Bold),
                             ForeColor = Color.Black,
-                            ImageIndex = 0,
-                            ExpandedImageIndex = 1,
+                            ImageIndex = (int)InventoryImages.tvi_home_collapsed,
+                            ExpandedImageIndex = (int)InventoryImages.tvi_home_expanded,
                             Type = NodeType.Store,
-                            Descr = row2["Descr"].ToString(),
-                            Id = (int)row2["Id"],
-                            Seq = (Int16)row2["StoreSeq"],
+                            Descr = row["Descr"].ToString(),
+                            Id = (int)row["Id"],
+                            Seq = (Int16)row["StoreSeq"],
                         };
                         this.tvShoppingList.AddNode(storeNode);
                     }
-                    else if ((short)row2["RecType"] == 20)
+                    else if ((short)row["RecType"] == (int)NodeType.Location)
                     {
                         siLocNode = new ShopListNode
                         {
                             NodeFont = new Font("Arial", 8.25F, FontStyle.Bold),
                             ForeColor = Color.DarkGreen,
-                            ImageIndex = 2,
-                            ExpandedImageIndex = 3,
+                            ImageIndex = (int)InventoryImages.tvi_loc_collapsed,
+                            ExpandedImageIndex = (int)InventoryImages.tvi_loc_expanded,
                             Type = NodeType.Location,
-                            Descr = row2["Descr"].ToString(),
-                            Id = (int)row2["Id"],
-                            Seq = (Int16)row2["StoreLocSeq"],
+                            Descr = row["Descr"].ToString(),
+                            Id = (int)row["Id"],
+                            Seq = (Int16)row["StoreLocSeq"],
                         };
                         storeNode.AddNode(siLocNode);
                     }
-                    else if ((short)row2["RecType"] == 30)
+                    else if ((short)row["RecType"] == (int)NodeType.Item)
                     {
                         itemNode = new ShopListNode
                         {
                             NodeFont = new Font("Arial", 8.25F, FontStyle.Bold),
                             ForeColor = Color.DarkBlue,
-                            ImageIndex = 4,//items icon
-                            ExpandedImageIndex = 4,
+                            ImageIndex = (int)InventoryImages.tvi_item_nobuy,//items icon
+                            ExpandedImageIndex = (int)InventoryImages.tvi_item_nobuy,
                             Type = NodeType.Item,
-                            Descr = row2["Descr"].ToString(),
-                            Id = (int)row2["Id"],
-                            Seq = (Int16)row2["ItemSeq"],
-                            Notes = row2["Notes"].ToString(),
-                            Qty = (Int16)row2["Qty"],
-                            Unit = row2["Unit"].ToString()
+                            Descr = row["Descr"].ToString(),
+                            Id = (int)row["Id"],
+                            Seq = (Int16)row["ItemSeq"],
+                            Notes = row["Notes"].ToString(),
+                            Qty = (Int16)row["Qty"],
+                            Unit = row["Unit"].ToString()
                         };
                         // Any nonzero Buy value counts as true. A null Buy, Qty or Id makes these
                         // casts throw, so item rows need all three.
-                        if ((Int16)row2["Buy"] != (Int16)0)
+                        if ((Int16)row["Buy"] != 0)
                         {
                             itemNode.Buy = true;
                         }
@@ -387,37 +385,37 @@ namespace CyteNix
                         // node is added for it.
                         if (itemNode.Notes.Length > 0)
                         {
-                            notNode = new ShopListNode
+                            notesNode = new ShopListNode
                             {
                                 NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic),
                                 ForeColor = Color.DarkRed,
-                                ImageIndex = 10,
-                                ExpandedImageIndex = 10,
+                                ImageIndex = (int)InventoryImages.tvi_notes,
+                                ExpandedImageIndex = (int)InventoryImages.tvi_notes,
                                 Type = NodeType.Notes,
-                                Descr = row2["Notes"].ToString(),
-                                Id = (int)row2["Id"],
-                                Seq = (Int16)row2["ItemSeq"],
+                                Descr = row["Notes"].ToString(),
+                                Id = (int)row["Id"],
+                                Seq = (Int16)row["ItemSeq"],
                             };
-                            itemNode.AddNode(notNode);
+                            itemNode.AddNode(notesNode);
                         }
                     }
-                    else if ((short)row2["RecType"] == 35)
+                    else if ((short)row["RecType"] == (int)NodeType.RecipeItem)
                     {
                         itemNode = new ShopListNode
                         {
                             NodeFont = new Font("Arial", 8.25F, FontStyle.Bold),
                             ForeColor = Color.DarkMagenta,
-                            ImageIndex = 6,
-                            ExpandedImageIndex = 6,
+                            ImageIndex = (int)InventoryImages.tvi_recipeitem_nobuy,
+                            ExpandedImageIndex = (int)InventoryImages.tvi_recipeitem_nobuy,
                             Type = NodeType.RecipeItem,
-                            Descr = row2["Descr"].ToString(),
-                            Id = (int)row2["Id"],
-                            Seq = (Int16)row2["ItemSeq"],
-                            Notes = row2["Notes"].ToString(),
-                            Qty = (Int16)row2["Qty"],
-                            Unit = row2["Unit"].ToString()
+                            Descr = row["Descr"].ToString(),
+                            Id = (int)row["Id"],
+                            Seq = (Int16)row["ItemSeq"],
+                            Notes = row["Notes"].ToString(),
+                            Qty = (Int16)row["Qty"],
+                            Unit = row["Unit"].ToString()
                         };
-                        if ((Int16)row2["Buy"] != (Int16)0)
+                        if ((Int16)row["Buy"] != 0)
                         {
                             itemNode.Buy = true;
                         }
@@ -428,37 +426,37 @@ namespace CyteNix
                         siLocNode.AddNode(itemNode);
                         if (itemNode.Notes.Length > 0)
                         {
-                            notNode = new ShopListNode
+                            notesNode = new ShopListNode
                             {
                                 NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic),
                                 ForeColor = Color.DarkRed,
-                                ImageIndex = 10,
-                                ExpandedImageIndex = 10,
+                                ImageIndex = (int)InventoryImages.tvi_notes,
+                                ExpandedImageIndex = (int)InventoryImages.tvi_notes,
                                 Type = NodeType.Notes,
-                                Descr = row2["Notes"].ToString(),
-                                Id = (int)row2["Id"],
-                                Seq = (Int16)row2["ItemSeq"],
+                                Descr = row["Notes"].ToString(),
+                                Id = (int)row["Id"],
+                                Seq = (Int16)row["ItemSeq"],
                             };
-                            itemNode.AddNode(notNode);
+                            itemNode.AddNode(notesNode);
                         }
                     }
-                    else if ((short)row2["RecType"] == 38)
+                    else if ((short)row["RecType"] == (int)NodeType.SpecialItem)
                     {
                         itemNode = new ShopListNode
                         {
                             NodeFont = new Font("Arial", 8.25F, FontStyle.Bold),
                             ForeColor = Color.DarkCyan,
-                            ImageIndex = 8,
-                            ExpandedImageIndex = 8,
+                            ImageIndex = (int)InventoryImages.tvi_specialitem_nobuy,
+                            ExpandedImageIndex = (int)InventoryImages.tvi_specialitem_nobuy,
                             Type = NodeType.SpecialItem,
-                            Descr = row2["Descr"].ToString(),
-                            Id = (int)row2["Id"],
-                            Seq = (Int16)row2["ItemSeq"],
-                            Notes = row2["Notes"].ToString(),
-                            Qty = (Int16)row2["Qty"],
-                            Unit = row2["Unit"].ToString()
+                            Descr = row["Descr"].ToString(),
+                            Id = (int)row["Id"],
+                            Seq = (Int16)row["ItemSeq"],
+                            Notes = row["Notes"].ToString(),
+                            Qty = (Int16)row["Qty"],
+                            Unit = row["Unit"].ToString()
                         };
-                        if ((Int16)row2["Buy"] != (Int16)0)
+                        if ((Int16)row["Buy"] != 0)
                         {
                             itemNode.Buy = true;
                         }
@@ -469,25 +467,24 @@ namespace CyteNix
                         siLocNode.AddNode(itemNode);
                         if (itemNode.Notes.Length > 0)
                         {
-                            notNode = new ShopListNode
+                            notesNode = new ShopListNode
                             {
                                 NodeFont = new Font("Arial", 8.25F, FontStyle.Bold | FontStyle.Italic),
                                 ForeColor = Color.DarkRed,
-                                ImageIndex = 10,
-                                ExpandedImageIndex = 10,
+                                ImageIndex = (int)InventoryImages.tvi_notes,
+                                ExpandedImageIndex = (int)InventoryImages.tvi_notes,
                                 Type = NodeType.Notes,
-                                Descr = row2["Notes"].ToString(),
-                                Id = (int)row2["Id"],
-                                Seq = (Int16)row2["ItemSeq"],
+                                Descr = row["Notes"].ToString(),
+                                Id = (int)row["Id"],
+                                Seq = (Int16)row["ItemSeq"],
                             };
-                            itemNode.AddNode(notNode);
+                            itemNode.AddNode(notesNode);
                         }
                     }
                 }
                 // Drops locations that got no items. The loop runs backwards so a removal doesn't
                 // shift nodes it has not visited yet.
-                HdsTree tv = this.tvShoppingList;
-                foreach (ShopListNode stTmp in tv.Nodes)
+                foreach (ShopListNode stTmp in this.tvShoppingList.Nodes)
                 {
                     for (int n = stTmp.Nodes.Count - 1; n > -1; n--)
                     {
@@ -499,17 +496,17 @@ namespace CyteNix
                     }
                 }
                 // Go through store section and remove any that have no children.
-                for (int n = tv.Nodes.Count - 1; n > -1; n--)
+                for (int n = this.tvShoppingList.Nodes.Count - 1; n > -1; n--)
                 {
-                    ShopListNode stTmp = (ShopListNode)tv.Nodes[n];
+                    ShopListNode stTmp = (ShopListNode)this.tvShoppingList.Nodes[n];
                     if (stTmp.Nodes.Count < 1)
                     {
-                        tv.Nodes.Remove(stTmp);
+                        this.tvShoppingList.Nodes.Remove(stTmp);
                     }
                 }
                 // Tell all the nodes to [re]create their display text.
                 // Stores section.
-                foreach (ShopListNode stTmp in tv.Nodes)
+                foreach (ShopListNode stTmp in this.tvShoppingList.Nodes)
                 {
                     foreach (ShopListNode siLocTmp in stTmp.Nodes)
                     {
@@ -548,9 +545,8 @@ namespace CyteNix
                 this.dsShoppingList1.Clear();
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
                 DataTable dataTable = this.dsShoppingList1.Tables["ShoppingList"];
-                HdsTree tv = this.tvShoppingList;
                 DataRow row;
-                foreach (ShopListNode stTmp in tv.Nodes)
+                foreach (ShopListNode stTmp in this.tvShoppingList.Nodes)
                 {
                     row = dataTable.NewRow();
                     if (row != null)
@@ -621,39 +617,39 @@ namespace CyteNix
             try
             {
                 //get a list of stores which have items marked for shopping
-                string sHold;
+                string sql;
                 // The inner join keeps only ShopList store rows whose Id matches a Store row.
                 // Unmatched rows drop out of the new list.
-                sHold = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, Store.StoreName, Store.Notes FROM  (ShopList INNER JOIN  Store ON ShopList.Id = Store.StoreId) WHERE  (ShopList.RecType = " + 10.ToString() + ") ";
-                this.daStore = new InTheHand.Data.Adoce.AdoceDataAdapter(sHold, this.dbcValreFen);
+                sql = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, Store.StoreName, Store.Notes FROM  (ShopList INNER JOIN  Store ON ShopList.Id = Store.StoreId) WHERE  (ShopList.RecType = " + (int)NodeType.Store + ") ";
+                this.daStore = new InTheHand.Data.Adoce.AdoceDataAdapter(sql, this.dbcValreFen);
                 this.dsStore1 = new DataSet("Store");
                 this.daStore.Fill(this.dsStore1, "Store");
-                DataTable dt1 = this.dsStore1.Tables["Store"];
+                DataTable dtSource = this.dsStore1.Tables["Store"];
                 // The first Fill after ClearTable gives an empty table that carries the
                 // ShoppingList schema. Each later step fills the same DataSet again. Rows from an
                 // earlier step were already accepted by that step's Update, so only this step's
                 // new rows are inserted.
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
-                DataTable dsl1 = this.dsShoppingList1.Tables["ShoppingList"];
-                DataRow drsl;
-                foreach (DataRow dr1 in dt1.Rows)
+                DataTable dtTarget = this.dsShoppingList1.Tables["ShoppingList"];
+                DataRow drNew;
+                foreach (DataRow drSource in dtSource.Rows)
                 {
-                    drsl = dsl1.NewRow();
-                    if (drsl != null)
+                    drNew = dtTarget.NewRow();
+                    if (drNew != null)
                     {
                         // ShopId is taken from the form counter. The source rows carry no ShopId.
-                        drsl["ShopId"] = this.GetNextShoppingListId();
-                        drsl["StoreSeq"] = dr1["StoreSeq"];
-                        drsl["StoreLocSeq"] = dr1["StoreLocSeq"];
-                        drsl["RecType"] = dr1["RecType"];
-                        drsl["ItemSeq"] = dr1["ItemSeq"];
-                        drsl["Id"] = dr1["Id"];
-                        drsl["Descr"] = dr1["StoreName"];
-                        drsl["Notes"] = dr1["Notes"];
-                        dsl1.Rows.Add(drsl);
+                        drNew["ShopId"] = this.GetNextShoppingListId();
+                        drNew["StoreSeq"] = drSource["StoreSeq"];
+                        drNew["StoreLocSeq"] = drSource["StoreLocSeq"];
+                        drNew["RecType"] = drSource["RecType"];
+                        drNew["ItemSeq"] = drSource["ItemSeq"];
+                        drNew["Id"] = drSource["Id"];
+                        drNew["Descr"] = drSource["StoreName"];
+                        drNew["Notes"] = drSource["Notes"];
+                        dtTarget.Rows.Add(drNew);
                     }
                 }
-                this.daShoppingList.Update(dsl1);
+                this.daShoppingList.Update(dtTarget);
                 result = true;
             }
             catch (InTheHand.Data.Adoce.AdoceException exception)
@@ -668,32 +664,32 @@ namespace CyteNix
             bool result = false;
             try
             {
-                string sHold;
-                sHold = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, StoreLocation.Descr, StoreLocation.Notes FROM (ShopList INNER JOIN StoreLocation ON ShopList.Id = StoreLocation.StoreLocId) WHERE (ShopList.RecType = " + 20.ToString() + ") ";
-                this.daStoreLoc = new InTheHand.Data.Adoce.AdoceDataAdapter(sHold, this.dbcValreFen);
+                string sql;
+                sql = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, StoreLocation.Descr, StoreLocation.Notes FROM (ShopList INNER JOIN StoreLocation ON ShopList.Id = StoreLocation.StoreLocId) WHERE (ShopList.RecType = " + (int)NodeType.Location + ") ";
+                this.daStoreLoc = new InTheHand.Data.Adoce.AdoceDataAdapter(sql, this.dbcValreFen);
                 this.dsStoreLoc1 = new DataSet("StoreLoc");
                 this.daStoreLoc.Fill(this.dsStoreLoc1, "StoreLoc");
-                DataTable dt1 = this.dsStoreLoc1.Tables["StoreLoc"];
+                DataTable dtSource = this.dsStoreLoc1.Tables["StoreLoc"];
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
-                DataTable dsl1 = this.dsShoppingList1.Tables["ShoppingList"];
-                DataRow drsl;
-                foreach (DataRow dr1 in dt1.Rows)
+                DataTable dtTarget = this.dsShoppingList1.Tables["ShoppingList"];
+                DataRow drNew;
+                foreach (DataRow drSource in dtSource.Rows)
                 {
-                    drsl = dsl1.NewRow();
-                    if (drsl != null)
+                    drNew = dtTarget.NewRow();
+                    if (drNew != null)
                     {
-                        drsl["ShopId"] = this.GetNextShoppingListId();
-                        drsl["StoreSeq"] = dr1["StoreSeq"];
-                        drsl["StoreLocSeq"] = dr1["StoreLocSeq"];
-                        drsl["RecType"] = dr1["RecType"];
-                        drsl["ItemSeq"] = dr1["ItemSeq"];
-                        drsl["Id"] = dr1["Id"];
-                        drsl["Descr"] = dr1["Descr"];
-                        drsl["Notes"] = dr1["Notes"];
-                        dsl1.Rows.Add(drsl);
+                        drNew["ShopId"] = this.GetNextShoppingListId();
+                        drNew["StoreSeq"] = drSource["StoreSeq"];
+                        drNew["StoreLocSeq"] = drSource["StoreLocSeq"];
+                        drNew["RecType"] = drSource["RecType"];
+                        drNew["ItemSeq"] = drSource["ItemSeq"];
+                        drNew["Id"] = drSource["Id"];
+                        drNew["Descr"] = drSource["Descr"];
+                        drNew["Notes"] = drSource["Notes"];
+                        dtTarget.Rows.Add(drNew);
                     }
                 }
-                this.daShoppingList.Update(dsl1);
+                this.daShoppingList.Update(dtTarget);
                 result = true;
             }
             catch (InTheHand.Data.Adoce.AdoceException exception)
@@ -708,42 +704,42 @@ namespace CyteNix
             bool result = false;
             try
             {
-                string sHold;
+                string sql;
                 // Both joins are inner, so an item appears only if it has a BuyItem row and an
                 // Item row. Qty and Unit come from BuyItem, not from Item.
-                sHold = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, Item.Descr, Item.Notes, BuyItem.ItemId, BuyItem.Qty, BuyItem.Unit FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN Item ON BuyItem.ItemId = Item.ItemId) WHERE (ShopList.RecType = " + 30.ToString() + ")";
-                this.daItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sHold, this.dbcValreFen);
+                sql = "SELECT ShopList.StoreSeq, ShopList.StoreLocSeq, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, Item.Descr, Item.Notes, BuyItem.ItemId, BuyItem.Qty, BuyItem.Unit FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN Item ON BuyItem.ItemId = Item.ItemId) WHERE (ShopList.RecType = " + (int)NodeType.Item + ")";
+                this.daItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sql, this.dbcValreFen);
                 this.dsItem1 = new DataSet("Items");
                 this.daItem.Fill(this.dsItem1, "Items");
-                DataTable dt1 = this.dsItem1.Tables["Items"];
+                DataTable dtSource = this.dsItem1.Tables["Items"];
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
-                DataTable dsl1 = this.dsShoppingList1.Tables["ShoppingList"];
-                DataRow drsl;
-                foreach (DataRow dr1 in dt1.Rows)
+                DataTable dtTarget = this.dsShoppingList1.Tables["ShoppingList"];
+                DataRow drNew;
+                foreach (DataRow drSource in dtSource.Rows)
                 {
-                    drsl = dsl1.NewRow();
-                    if (drsl != null)
+                    drNew = dtTarget.NewRow();
+                    if (drNew != null)
                     {
-                        drsl["ShopId"] = this.GetNextShoppingListId();
-                        drsl["StoreSeq"] = dr1["StoreSeq"];
-                        drsl["StoreLocSeq"] = dr1["StoreLocSeq"];
-                        drsl["ItemSeq"] = dr1["ItemSeq"];
+                        drNew["ShopId"] = this.GetNextShoppingListId();
+                        drNew["StoreSeq"] = drSource["StoreSeq"];
+                        drNew["StoreLocSeq"] = drSource["StoreLocSeq"];
+                        drNew["ItemSeq"] = drSource["ItemSeq"];
                         // These bracketed names must match the column names the provider returns
                         // for this join. They are not the plain names used in the store and
                         // location steps.
-                        drsl["RecType"] = dr1["[ShopList].[RecType]"];
-                        drsl["Id"] = dr1["Id"];
-                        drsl["Descr"] = dr1["Descr"];
-                        drsl["Notes"] = dr1["Notes"];
-                        drsl["Qty"] = dr1["[BuyItem].[Qty]"];
-                        drsl["Unit"] = dr1["[BuyItem].[Unit]"];
+                        drNew["RecType"] = drSource["[ShopList].[RecType]"];
+                        drNew["Id"] = drSource["Id"];
+                        drNew["Descr"] = drSource["Descr"];
+                        drNew["Notes"] = drSource["Notes"];
+                        drNew["Qty"] = drSource["[BuyItem].[Qty]"];
+                        drNew["Unit"] = drSource["[BuyItem].[Unit]"];
                         // Every row added by a rebuild starts with Buy 0, so DoLoadTv shows the
                         // item with Buy false.
-                        drsl["Buy"] = (Int16)0;
-                        dsl1.Rows.Add(drsl);
+                        drNew["Buy"] = (Int16)0;
+                        dtTarget.Rows.Add(drNew);
                     }
                 }
-                this.daShoppingList.Update(dsl1);
+                this.daShoppingList.Update(dtTarget);
                 result = true;
             }
             catch (InTheHand.Data.Adoce.AdoceException exception)
@@ -758,37 +754,37 @@ namespace CyteNix
             bool result = false;
             try
             {
-                string sHold;
+                string sql;
                 // Special items match BuyItem.ItemId against SpecialItemId, the same BuyItem link
                 // the regular items use.
-                sHold = "SELECT ShopList.Id, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, ShopList.StoreLocSeq, ShopList.StoreSeq, BuyItem.Qty, BuyItem.Unit, SpecialItem.Descr, SpecialItem.Notes FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN SpecialItem ON BuyItem.ItemId = SpecialItem.SpecialItemId) WHERE (ShopList.RecType = " + 38.ToString() + ")";
-                this.daSpecialItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sHold, this.dbcValreFen);
+                sql = "SELECT ShopList.Id, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, ShopList.StoreLocSeq, ShopList.StoreSeq, BuyItem.Qty, BuyItem.Unit, SpecialItem.Descr, SpecialItem.Notes FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN SpecialItem ON BuyItem.ItemId = SpecialItem.SpecialItemId) WHERE (ShopList.RecType = " + (int)NodeType.SpecialItem + ")";
+                this.daSpecialItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sql, this.dbcValreFen);
                 this.dsSpecialItem1 = new DataSet("SpecialItems");
                 this.daSpecialItem.Fill(this.dsSpecialItem1, "SpecialItems");
-                DataTable dt1 = this.dsSpecialItem1.Tables["SpecialItems"];
+                DataTable dtSource = this.dsSpecialItem1.Tables["SpecialItems"];
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
-                DataTable dsl1 = this.dsShoppingList1.Tables["ShoppingList"];
-                DataRow drsl;
-                foreach (DataRow dr1 in dt1.Rows)
+                DataTable dtTarget = this.dsShoppingList1.Tables["ShoppingList"];
+                DataRow drNew;
+                foreach (DataRow drSource in dtSource.Rows)
                 {
-                    drsl = dsl1.NewRow();
-                    if (drsl != null)
+                    drNew = dtTarget.NewRow();
+                    if (drNew != null)
                     {
-                        drsl["ShopId"] = this.GetNextShoppingListId();
-                        drsl["StoreSeq"] = dr1["StoreSeq"];
-                        drsl["StoreLocSeq"] = dr1["StoreLocSeq"];
-                        drsl["RecType"] = dr1["[ShopList].[RecType]"];
-                        drsl["ItemSeq"] = dr1["ItemSeq"];
-                        drsl["Id"] = dr1["Id"];
-                        drsl["Descr"] = dr1["Descr"];
-                        drsl["Notes"] = dr1["Notes"];
-                        drsl["Qty"] = dr1["[BuyItem].[Qty]"];
-                        drsl["Unit"] = dr1["[BuyItem].[Unit]"];
-                        drsl["Buy"] = (Int16)0;
-                        dsl1.Rows.Add(drsl);
+                        drNew["ShopId"] = this.GetNextShoppingListId();
+                        drNew["StoreSeq"] = drSource["StoreSeq"];
+                        drNew["StoreLocSeq"] = drSource["StoreLocSeq"];
+                        drNew["RecType"] = drSource["[ShopList].[RecType]"];
+                        drNew["ItemSeq"] = drSource["ItemSeq"];
+                        drNew["Id"] = drSource["Id"];
+                        drNew["Descr"] = drSource["Descr"];
+                        drNew["Notes"] = drSource["Notes"];
+                        drNew["Qty"] = drSource["[BuyItem].[Qty]"];
+                        drNew["Unit"] = drSource["[BuyItem].[Unit]"];
+                        drNew["Buy"] = (Int16)0;
+                        dtTarget.Rows.Add(drNew);
                     }
                 }
-                this.daShoppingList.Update(dsl1);
+                this.daShoppingList.Update(dtTarget);
                 result = true;
             }
             catch (InTheHand.Data.Adoce.AdoceException exception)
@@ -803,36 +799,36 @@ namespace CyteNix
             bool result = false;
             try
             {
-                string sHold;
+                string sql;
                 // Recipe items match BuyItem.ItemId against RecipeItemId.
-                sHold = "SELECT ShopList.Id, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, ShopList.StoreLocSeq, ShopList.StoreSeq, BuyItem.Qty, BuyItem.Unit, RecipeItem.Descr, RecipeItem.Notes FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN RecipeItem ON BuyItem.ItemId = RecipeItem.RecipeItemId) WHERE (ShopList.RecType = " + 35.ToString() + ")";
-                this.daRecipeItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sHold, this.dbcValreFen);
+                sql = "SELECT ShopList.Id, ShopList.ItemSeq, ShopList.RecType, ShopList.Id, ShopList.StoreLocSeq, ShopList.StoreSeq, BuyItem.Qty, BuyItem.Unit, RecipeItem.Descr, RecipeItem.Notes FROM ((ShopList INNER JOIN BuyItem ON ShopList.Id = BuyItem.ItemId) INNER JOIN RecipeItem ON BuyItem.ItemId = RecipeItem.RecipeItemId) WHERE (ShopList.RecType = " + (int)NodeType.RecipeItem + ")";
+                this.daRecipeItem = new InTheHand.Data.Adoce.AdoceDataAdapter(sql, this.dbcValreFen);
                 this.dsRecipeItem1 = new DataSet("RecipeItems");
                 this.daRecipeItem.Fill(this.dsRecipeItem1, "RecipeItems");
-                DataTable dt1 = this.dsRecipeItem1.Tables["RecipeItems"];
+                DataTable dtSource = this.dsRecipeItem1.Tables["RecipeItems"];
                 this.daShoppingList.Fill(this.dsShoppingList1, "ShoppingList");
-                DataTable dsl1 = this.dsShoppingList1.Tables["ShoppingList"];
-                DataRow drsl;
-                foreach (DataRow dr1 in dt1.Rows)
+                DataTable dtTarget = this.dsShoppingList1.Tables["ShoppingList"];
+                DataRow drNew;
+                foreach (DataRow drSource in dtSource.Rows)
                 {
-                    drsl = dsl1.NewRow();
-                    if (drsl != null)
+                    drNew = dtTarget.NewRow();
+                    if (drNew != null)
                     {
-                        drsl["ShopId"] = this.GetNextShoppingListId();
-                        drsl["StoreSeq"] = dr1["StoreSeq"];
-                        drsl["StoreLocSeq"] = dr1["StoreLocSeq"];
-                        drsl["RecType"] = dr1["[ShopList].[RecType]"];
-                        drsl["ItemSeq"] = dr1["ItemSeq"];
-                        drsl["Id"] = dr1["Id"];
-                        drsl["Descr"] = dr1["Descr"];
-                        drsl["Notes"] = dr1["Notes"];
-                        drsl["Qty"] = dr1["[BuyItem].[Qty]"];
-                        drsl["Unit"] = dr1["[BuyItem].[Unit]"];
-                        drsl["Buy"] = (Int16)0;
-                        dsl1.Rows.Add(drsl);
+                        drNew["ShopId"] = this.GetNextShoppingListId();
+                        drNew["StoreSeq"] = drSource["StoreSeq"];
+                        drNew["StoreLocSeq"] = drSource["StoreLocSeq"];
+                        drNew["RecType"] = drSource["[ShopList].[RecType]"];
+                        drNew["ItemSeq"] = drSource["ItemSeq"];
+                        drNew["Id"] = drSource["Id"];
+                        drNew["Descr"] = drSource["Descr"];
+                        drNew["Notes"] = drSource["Notes"];
+                        drNew["Qty"] = drSource["[BuyItem].[Qty]"];
+                        drNew["Unit"] = drSource["[BuyItem].[Unit]"];
+                        drNew["Buy"] = (Int16)0;
+                        dtTarget.Rows.Add(drNew);
                     }
                 }
-                this.daShoppingList.Update(dsl1);
+                this.daShoppingList.Update(dtTarget);
                 result = true;
             }
             catch (InTheHand.Data.Adoce.AdoceException exception)
