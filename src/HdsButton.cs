@@ -23,7 +23,7 @@ namespace CyteNix
 	
 	protected override void OnPaint(PaintEventArgs pe)
 	{
-		pe.Graphics.DrawImage((Image)bmp, 0, 0);
+		pe.Graphics.DrawImage(bmp, 0, 0);
 		
 		base.OnPaint(pe);
 	}

@@ -80,7 +80,7 @@ namespace CyteNix
 			{
 				// Modify the draw rect by the return height so that
 				// it draws the children below the parent
-				drawRect.Y += (int)nRetHeight;
+				drawRect.Y += nRetHeight;
 				
 				// Indent the draw rect
 				drawRect.X += m_nIndent;
@@ -176,7 +176,6 @@ namespace CyteNix
 		public void EnsureVisible(HtNode node)
 		{
 			Invalidate();
-			int nPageHeight = m_ScrollBar.Value;
 			
 			Rectangle rect = new Rectangle(this.Left, this.Top, this.Width, this.Height);
 
@@ -325,21 +324,21 @@ namespace CyteNix
 			{
 				//Get the index of the node in the parent's group
 				int n = m_Nodes.IndexOf(node);
-				int cnode = (int)m_Nodes.Count;
+				int cnode = m_Nodes.Count;
 				if(n+1 < cnode)
 				{
-					return (HtNode)m_Nodes[n+1];
+					return m_Nodes[n+1];
 				}
 				else
 				{
 					// Wraps from the last top-level node back to the first.
-					return (HtNode)m_Nodes[0];
+					return m_Nodes[0];
 				}
 			}
 			
 			//Get the index of the node in the parent's group
 			int i = par.Nodes.IndexOf(node);
-			int c = (int)par.Nodes.Count;
+			int c = par.Nodes.Count;
 			if(i+1 < c)
 			{
 				return par.Nodes[i+1];
@@ -362,7 +361,7 @@ namespace CyteNix
 			{
 				int n = m_Nodes.IndexOf(node);
 				
-				int c = (int)m_Nodes.Count;
+				int c = m_Nodes.Count;
 				if(n-1 < 0)
 				{
 					// The first top-level node wraps to the last visible node of the tree. m_Nodes
@@ -376,7 +375,6 @@ namespace CyteNix
 			}
 			
 			int i = par.Nodes.IndexOf(node);
-			int ic = (int)par.Nodes.Count;
 			
 			if(i-1 >= 0)
 			{
@@ -411,9 +409,9 @@ namespace CyteNix
 			HtNode node;
 			
 			// Iterate through the tree and see if we've hit a node
-			for(int i = 0, len = (int)m_Nodes.Count; i < len; i++)
+			for(int i = 0, len = m_Nodes.Count; i < len; i++)
 			{
-				node = (HtNode)m_Nodes[i];
+				node = m_Nodes[i];
 				HtNode found = null;
 				
 				// If the point is in the node, call the node's Click method

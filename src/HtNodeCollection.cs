@@ -30,7 +30,7 @@ namespace CyteNix
   		{
 			// An index outside 0..Count-1 throws ArgumentOutOfRangeException.
 			get{ return (HtNode)list[index]; }
-			set{ list[index] = (HtNode) value; }
+			set{ list[index] = value; }
   		}
 
   		public int Add(HtNode node)

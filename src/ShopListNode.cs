@@ -71,15 +71,14 @@ public class ShopListNode : HtNode
     public override String ToString() 
     {
         String str = m_Descr;
-        int    n   = m_BuyCheckedCnt;
-        
+
         if (m_Type == NodeType.Store)
         {
-            str += " (" + n.ToString() + " items to buy)";
+            str += " (" + m_BuyCheckedCnt.ToString() + " items to buy)";
         }
         else if (m_Type == NodeType.Location)
         {
-            str += " (" + n.ToString() + " items to buy)";
+            str += " (" + m_BuyCheckedCnt.ToString() + " items to buy)";
         }
         else if (m_Type == NodeType.Item || m_Type == NodeType.RecipeItem || m_Type == NodeType.SpecialItem)
         {
@@ -104,7 +103,7 @@ public class ShopListNode : HtNode
         }
     }
 
-    public override void  Click(Point pt)
+    public override void Click(Point pt)
     {
         switch (Type)
         {
@@ -150,16 +149,13 @@ public class ShopListNode : HtNode
         set
         {
             m_Descr = value;
-            int n = m_BuyCheckedCnt;
-
             if (m_Type == NodeType.Store)
             {
-
-                Text = m_Descr + " (" + n.ToString() + " items to buy)";
+                Text = m_Descr + " (" + m_BuyCheckedCnt.ToString() + " items to buy)";
             }
             else if (m_Type == NodeType.Location)
             {
-                Text = m_Descr + "  (" + n.ToString() + " items to buy)";
+                Text = m_Descr + "  (" + m_BuyCheckedCnt.ToString() + " items to buy)";
 
             }
             else if (m_Type == NodeType.Item || m_Type == NodeType.RecipeItem || m_Type == NodeType.SpecialItem)
@@ -211,8 +207,6 @@ public class ShopListNode : HtNode
     /// </summary>
     public override void UpdateText(bool bUpdateParent)
     {
-        int n;
-
         if (m_Type == NodeType.Store)
         {
             // tally our items.
@@ -221,8 +215,7 @@ public class ShopListNode : HtNode
             {
                 m_BuyCheckedCnt += node.m_BuyCheckedCnt;
             }
-            n = m_BuyCheckedCnt;
-            Text = m_Descr + " (" + n.ToString() + " items to buy)";
+            Text = m_Descr + " (" + m_BuyCheckedCnt.ToString() + " items to buy)";
         }
         else if (m_Type == NodeType.Location)
         {
@@ -232,8 +225,7 @@ public class ShopListNode : HtNode
             {
                 m_BuyCheckedCnt += node.m_BuyCheckedCnt;
             }
-            n = m_BuyCheckedCnt;
-            Text = m_Descr + "  (" + n.ToString() + " items to buy)";
+            Text = m_Descr + "  (" + m_BuyCheckedCnt.ToString() + " items to buy)";
 
         }
         else if (m_Type == NodeType.Item || m_Type == NodeType.RecipeItem || m_Type == NodeType.SpecialItem)
