@@ -14,7 +14,7 @@ namespace CyteNix
         Item        = 30,
         RecipeItem  = 35,
         SpecialItem = 38,
-            Notes       = 50
+        Notes       = 50
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace CyteNix
             this.lblSaveLoad = new System.Windows.Forms.Label();
             this.lblTask = new System.Windows.Forms.Label();
 
-            // lblSavLoad
+            // lblSaveLoad
             this.lblSaveLoad.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic);
             this.lblSaveLoad.ForeColor = System.Drawing.Color.DarkGreen;
 			this.lblSaveLoad.Location = new System.Drawing.Point(8, 8);
@@ -50,7 +50,7 @@ namespace CyteNix
 			this.lblTask.Size = new System.Drawing.Size(160, 20);
 			this.lblTask.Text = "Inventory list";
 
-			// Form2
+			// frmProgress
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.ClientSize = new System.Drawing.Size(186, 71);
             this.Controls.Add(this.lblTask);

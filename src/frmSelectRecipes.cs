@@ -120,7 +120,7 @@ namespace CyteNix
             this.toolBarButton3.ImageIndex = 2;
             this.toolBarButton4.ImageIndex = 3;
 
-			// Form3
+			// frmSelectRecipes
             this.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.ClientSize = new System.Drawing.Size(240, 294);
             this.Controls.Add(this.bnOK);
