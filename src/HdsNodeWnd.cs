@@ -310,15 +310,14 @@ namespace CyteNix
 			}
 		}
 		
-		// Find the Next Visible Node from App.Node in the tree
+		// Find the Next Visible Node after node in the tree
 		private HtNode NextVisibleNode(HtNode node)
 		{
 			// Returns the next sibling, or climbs to the parent when this is the last child. The
 			// last top-level node wraps to the first.
 			HtNode par;
 			
-			// First we'll see if we're a next or no description root
-			// node
+			// First we'll see if we're a root node
 			par = node.Parent;
 			if(par == null)
 			{
@@ -348,7 +347,7 @@ namespace CyteNix
 			return NextVisibleNode(par);
 		}
 		
-		// Find the Prior Visible Node from App.Node in the tree
+		// Find the Prior Visible Node before node in the tree
 		private HtNode PriorVisibleNode(HtNode node)
 		{
 			// The previous sibling's last visible descendant precedes this node; a first child is

@@ -57,7 +57,7 @@ namespace CyteNix
 		private DataSet dsBuyItem1 = null;
 		private string strBuyItemSelect = null;
 		private ImageList imageList1;
-		private ToolBarButton bnSpace1;
+		private ToolBarButton tbSpace1;
 		private ToolBarButton tbBnOK;
 		private ToolBarButton tbSpace2;
 		private ToolBarButton tbBnCancel;
@@ -107,7 +107,7 @@ namespace CyteNix
 			this.miClear = new System.Windows.Forms.MenuItem();
 			this.miCount = new System.Windows.Forms.MenuItem();
 			this.toolBar1 = new System.Windows.Forms.ToolBar();
-			this.bnSpace1 = new System.Windows.Forms.ToolBarButton();
+			this.tbSpace1 = new System.Windows.Forms.ToolBarButton();
 			this.tbBnOK = new System.Windows.Forms.ToolBarButton();
 			this.tbSpace2 = new System.Windows.Forms.ToolBarButton();
 			this.tbBnCancel = new System.Windows.Forms.ToolBarButton();
@@ -155,7 +155,7 @@ namespace CyteNix
 			// 
 			// toolBar1
 			// 
-			this.toolBar1.Buttons.Add(this.bnSpace1);
+			this.toolBar1.Buttons.Add(this.tbSpace1);
 			this.toolBar1.Buttons.Add(this.tbBnOK);
 			this.toolBar1.Buttons.Add(this.tbSpace2);
 			this.toolBar1.Buttons.Add(this.tbBnCancel);
@@ -163,9 +163,9 @@ namespace CyteNix
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 			// 
-			// bnSpace1
+			// tbSpace1
 			// 
-			this.bnSpace1.ImageIndex = 0;
+			this.tbSpace1.ImageIndex = 0;
 			// 
 			// tbBnOK
 			// 

@@ -26,7 +26,7 @@ namespace CyteNix
         private System.Windows.Forms.ToolBarButton toolBarButton1;
         private System.Windows.Forms.ToolBarButton tbBnOK;
         private System.Windows.Forms.ToolBarButton toolBarButton2;
-        private System.Windows.Forms.ToolBarButton tBnCancel;
+        private System.Windows.Forms.ToolBarButton tbBnCancel;
         private System.Windows.Forms.Label label2;
 
         public frmMainPPC()
@@ -64,7 +64,7 @@ namespace CyteNix
             this.toolBarButton1 = new System.Windows.Forms.ToolBarButton();
             this.tbBnOK = new System.Windows.Forms.ToolBarButton();
             this.toolBarButton2 = new System.Windows.Forms.ToolBarButton();
-            this.tBnCancel = new System.Windows.Forms.ToolBarButton();
+            this.tbBnCancel = new System.Windows.Forms.ToolBarButton();
             this.label2 = new System.Windows.Forms.Label();
 
             // label1
@@ -114,14 +114,14 @@ namespace CyteNix
             this.toolBar1.Buttons.Add(this.toolBarButton1);
             this.toolBar1.Buttons.Add(this.tbBnOK);
             this.toolBar1.Buttons.Add(this.toolBarButton2);
-            this.toolBar1.Buttons.Add(this.tBnCancel);
+            this.toolBar1.Buttons.Add(this.tbBnCancel);
             this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.toolBar1.ImageList = this.imageList1;
             this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
             this.toolBarButton1.ImageIndex = 0;
             this.tbBnOK.ImageIndex = 1;
             this.toolBarButton2.ImageIndex = 2;
-            this.tBnCancel.ImageIndex = 3;
+            this.tbBnCancel.ImageIndex = 3;
 
             // label2
             this.label2.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic);
